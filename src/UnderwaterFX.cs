@@ -1,0 +1,24 @@
+using dalreno;
+using UnityEngine;
+
+public class UnderwaterFX : MonoBehaviour
+{
+	public Transform waterLevel;
+
+	private void Start()
+	{
+	}
+
+	private void Update()
+	{
+		// Strictly below; exactly at the water height counts as above.
+		if (base.transform.position.y < waterLevel.position.y)
+		{
+			Singleton<FXManager>.Instance.Underwater(true);
+		}
+		else
+		{
+			Singleton<FXManager>.Instance.Underwater(false);
+		}
+	}
+}
