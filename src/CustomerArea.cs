@@ -52,6 +52,7 @@ public class CustomerArea : MonoBehaviour
 		pool = Singleton<CustomerManager>.Instance.pool;
 		spawner = Singleton<CustomerManager>.Instance.spawner;
 		mapIcon = base.gameObject.GetComponent<DMMapIcon>();
+		CreatePrefabPools(specialCustomers);
 		LoadAreaData();
 	}
 

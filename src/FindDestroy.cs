@@ -7,7 +7,7 @@ public class FindDestroy : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// GameObject.Find only returns active objects.
-		GameObject.Find(destroy);
+		Destroy(GameObject.Find(destroy));
 	}
 	
 	// Update is called once per frame

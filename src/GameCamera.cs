@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using BelriDor.Modes;
-using BelriDor.Modes.Configurations;
 
 public class GameCamera : dalreno.Singleton<GameCamera> {
 

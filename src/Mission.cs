@@ -42,7 +42,7 @@ public class Mission : MonoBehaviour
 
             // set all entries in the quest as successful
             int entryCount = QuestLog.GetQuestEntryCount(MissionName);
-            for (int i = 0; i < entryCount; ++i)
+            for (int i = 1; i <= entryCount; ++i)
             {
                 QuestLog.SetQuestEntryState(MissionName, i, QuestState.Success);
             }

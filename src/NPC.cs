@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using RootMotion.FinalIK;
-using RAIN.AI;
 using RAIN.Entities;
 using PathologicalGames;
 using DMM;

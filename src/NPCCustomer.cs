@@ -96,7 +96,7 @@ public class NPCCustomer : NPC
         }
     }
 
-    IEnumerator FleeTimeoutOl()
+    IEnumerator FleeTimeout()
     {
         if (aiRig.AI.WorkingMemory.GetItem<bool>("flee"))
         {

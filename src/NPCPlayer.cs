@@ -23,6 +23,7 @@ public class NPCPlayer : NPCGangster {
         SetupSkillz();
 
         Skillz.Instance.onSkillUpgraded += SetupSkillz;
+        SaveManager.Instance.onSave += OnSave;
 
         // Restores the saved position and health. On a first run these fall back to the scene
         // position and full health.

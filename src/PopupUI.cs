@@ -29,7 +29,7 @@ public class PopupUI : MonoBehaviour
         cg.alpha = 0;
     }
 
-    public void Show(string title, string message, string button1Text, string button2Text, Action action1, Action action2)
+    public void Show(string title, string message, string button1Text, string button2Text = null, Action action1 = null, Action action2 = null)
     {
         this.action1 = action1;
         this.action2 = action2;

@@ -18,6 +18,7 @@ public class SaveManager : Singleton<SaveManager>
 		while(gameObject.activeInHierarchy)
 		{
 			yield return new WaitForSeconds(autoSaveFrequency);
+			Save();
 		}
 	}
 

@@ -13,6 +13,7 @@ public class TM : Singleton<TM>
 		timeWorld = ASS.Instance.GetFloat("timeWorld", 0f);
 	
 		sky = FindObjectOfType<TOD_Sky>();
+		SaveManager.Instance.onSave += OnSave;
 
 		// Zero means no saved date, so the sky keeps its own.
 		long cycle = ASS.Instance.GetLong("dateTime", 0);

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Purchasing;
 using DarkTonic.MasterAudio;
 using PixelCrushers.DialogueSystem;
 using dalreno;

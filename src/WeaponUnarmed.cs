@@ -1,5 +1,4 @@
 using DarkTonic.MasterAudio;
-using RootMotion.Dynamics;
 using System.Collections;
 using UnityEngine;
 
@@ -211,7 +210,7 @@ public class WeaponUnarmed : Weapon
             if (npc.anim.GetCurrentAnimatorStateInfo(animLayer).IsTag("Attack"))
             {
                 if (soundResult == null || soundResult.SoundPlayed)
-                    sound = MasterAudio.PlaySound3DAtTransform(hitFX, npc.transform);
+                    soundResult = MasterAudio.PlaySound3DAtTransform(hitFX, npc.transform);
 
                 // Damage is the attacker's combat value, not maxDamage.
                 victim.GotHit(npc, gameObject.transform.position, npc.settings.combat);
@@ -225,7 +224,7 @@ public class WeaponUnarmed : Weapon
         if (npc.anim.GetCurrentAnimatorStateInfo(animLayer).IsTag("Attack") && npc != victim)
         {
             if (soundResult == null || soundResult.SoundPlayed)
-                sound = MasterAudio.PlaySound3DAtTransform(hitFX, npc.transform);
+                soundResult = MasterAudio.PlaySound3DAtTransform(hitFX, npc.transform);
 
             hit = true;
         }

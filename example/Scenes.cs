@@ -1,0 +1,73 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Events;
+
+// What Unity's scene and prefab assets hold: the objects, components and inspector values of the
+// title scene (0) and the game scene (1), built out of the game's own classes.
+public static partial class Scenes
+{
+	public static void Register()
+	{
+		Host.BuildList.Clear();
+		Host.BuildList.Add(Title);
+		Host.BuildList.Add(Game);
+	}
+
+	// ---- scene 0: the title screen ----
+	public static void Title()
+	{
+		Transform canvas = Canvas("Canvas");
+		Settings();
+		var manager = new GameObject("LoadManager").AddComponent<LoadManager>();
+		manager.bgrImage = Img("Background", canvas);
+		manager.castImage = Img("Cast", canvas);
+		manager.playButton = Btn("PLAY", canvas, "PLAY", manager.LoadGame, -200).gameObject;
+		manager.loadingScreen = Obj("LoadingScreen", canvas);
+		manager.loadingText = Label("LoadingText", manager.loadingScreen.transform, "", -300);
+		manager.loadingScreen.SetActive(false);
+		manager.screens = new[] {
+			new TitleScreen { bgr = Sprite.Create("title_bgr_0"), cast = Sprite.Create("title_cast_0") },
+			new TitleScreen { bgr = Sprite.Create("title_bgr_1"), cast = Sprite.Create("title_cast_1") },
+		};
+	}
+
+	// ---- helpers: plain UI objects ----
+	public static GameObject Obj(string name, Transform parent = null, float y = 0, float x = 0)
+	{
+		var go = new GameObject(name);
+		if (parent != null) go.transform.SetParent(parent, false);
+		go.transform.localPosition = new Vector3(x, y, 0);
+		return go;
+	}
+
+	public static Transform Canvas(string name)
+	{
+		var go = Obj(name);
+		go.AddComponent<Canvas>();
+		return go.transform;
+	}
+
+	public static Image Img(string name, Transform parent, float y = 0)
+	{
+		var img = Obj(name, parent, y).AddComponent<Image>();
+		img.sprite = Sprite.Create(name.ToLowerInvariant());
+		return img;
+	}
+
+	public static Text Label(string name, Transform parent, string text, float y = 0, float x = 0)
+	{
+		var t = Obj(name, parent, y, x).AddComponent<Text>();
+		t.text = text;
+		return t;
+	}
+
+	public static Button Btn(string name, Transform parent, string label, UnityAction onClick, float y = 0, float x = 0)
+	{
+		var go = Obj(name, parent, y, x);
+		go.AddComponent<Image>();
+		var b = go.AddComponent<Button>();
+		if (onClick != null) b.onClick.AddListener(onClick);
+		Label("Label", go.transform, label);
+		return b;
+	}
+}

@@ -1,0 +1,46 @@
+using UnityEngine;
+using dalreno;
+
+/// <summary>
+/// Game over (the player died or a mission failed) and respawn at the nearest respawn point.
+/// </summary>
+public class GameStateManager : Singleton<GameStateManager>
+{
+	public Transform[] respawnPoints;
+
+	[HideInInspector]
+	public bool gameOver;
+
+	public void GameOver()
+	{
+		if (gameOver) return;
+		gameOver = true;
+
+		UI.Instance.ShowGameoverScreen();
+		FXManager.Instance.ShowDead(true);
+	}
+
+	public void Respawn()
+	{
+		if (!gameOver) return;
+		gameOver = false;
+
+		NPCPlayer player = Manager.Instance.stoner.PlayerNPC;
+		player.ResetPlayer(NearestRespawnPoint(player.transform.position));
+		MissionManager.Instance.ResetMission();
+		GanglandManager.Instance.ClearHeat();
+		FXManager.Instance.ShowDead(false);
+		UI.Instance.ShowHUD();
+	}
+
+	Vector3 NearestRespawnPoint(Vector3 position)
+	{
+		Transform nearest = respawnPoints[0];
+		foreach (Transform point in respawnPoints)
+		{
+			if (UT.Distance(point.position, position) < UT.Distance(nearest.position, position))
+				nearest = point;
+		}
+		return nearest.position;
+	}
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The in-game HUD (touch controls, attack, weapon, exit car and camera buttons, the shared
+/// action button). The scene wires the buttons to the player's controls.
+/// </summary>
+public class HudUI : MonoBehaviour
+{
+	public GameObject hud;
+	public Button actionButton;     // shared with the usable prompts (UsableUI)
+
+	public void Show(bool show)
+	{
+		hud.SetActive(show);
+	}
+}
