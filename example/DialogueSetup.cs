@@ -4,7 +4,7 @@ using PixelCrushers.DialogueSystem;
 
 public static partial class Scenes
 {
-	// The Dialogue Manager (kept across scenes, loading Data/Dialogue.json) and its dialogue UI under the canvas:
+	// The Dialogue Manager (kept across scenes, loading Data/Dialogue) and its dialogue UI under the canvas:
 	// the conversation panel with the NPC's name and line, DialogueContinue and Response1..Response6, plus the
 	// alert and bark texts.
 	public static GameObject BuildDialogueManager(Transform canvas)
@@ -12,7 +12,7 @@ public static partial class Scenes
 		var manager = new GameObject("Dialogue Manager");
 		Object.DontDestroyOnLoad(manager);
 		var controller = manager.AddComponent<DialogueSystemController>();
-		controller.databasePath = "Data/Dialogue.json";
+		controller.databasePath = "Data/Dialogue";
 
 		var ui = Obj("Dialogue UI", canvas).AddComponent<UnityUIDialogueUI>();
 		controller.dialogueUI = ui;

@@ -7,16 +7,40 @@ using PixelCrushers.DialogueSystem;
 // the scene asset would hold.
 public static partial class Scenes
 {
+	// What the parts of the game scene share while it is built.
+	static Transform canvas;
+	static GameObject managers, player;
+	static UI ui;
+	static MainUI mainUI;
+
 	public static void Game()
 	{
-		Transform canvas = Canvas("UI Canvas");
+		canvas = Canvas("UI Canvas");
 		BuildDialogueManager(canvas);
-		GameObject managers = Managers();
+		managers = Managers();
 		MainCamera();
-		Player(new Vector3(0, 0, 0));
+		player = Player(new Vector3(0, 0, 0));
 		GameUI(canvas);
 		World(managers);
+		BuildSettings();
+		BuildMarket();
+		BuildCustomers();
+		BuildDealers();
+		BuildCombat();
+		BuildCity();
+		BuildMissions();
+		BuildMenus();
 	}
+
+	// The parts that each job adds to the scene, in their own files.
+	static partial void BuildSettings();	// save, settings page, quality, time, audio
+	static partial void BuildMarket();		// market items, market and ATM pages
+	static partial void BuildCustomers();	// customer areas, customers, deals
+	static partial void BuildDealers();		// dealers, weed plants, pickups, drugs
+	static partial void BuildCombat();		// HUD controls, weapons in use, cars, death and respawn
+	static partial void BuildCity();		// pedestrians, gangs, enemies, traffic, DLC
+	static partial void BuildMissions();	// mission levels, bosses, intros, the opening cutscene
+	static partial void BuildMenus();		// popups, thoughts, guide, map, screen effects, social links
 
 	static T Add<T>(GameObject go) where T : Component { return go.AddComponent<T>(); }
 
@@ -170,7 +194,7 @@ public static partial class Scenes
 		go.AddComponent<ParticleManager>();
 	}
 
-	public static GameObject Player(Vector3 position)
+	static GameObject Player(Vector3 position)
 	{
 		var go = Obj("Stoner");
 		go.tag = "Stoner";
@@ -197,7 +221,7 @@ public static partial class Scenes
 
 	static void GameUI(Transform canvas)
 	{
-		var ui = Obj("GameUI", canvas).AddComponent<UI>();
+		ui = Obj("GameUI", canvas).AddComponent<UI>();
 		Transform game = ui.transform;
 
 		var hud = Obj("HUD", game).AddComponent<HudUI>();
@@ -213,14 +237,15 @@ public static partial class Scenes
 		ui.hudUI = hud;
 		ui.infoUI = info;
 
-		var main = Obj("MainMenu", canvas).AddComponent<MainUI>();
+		// The main menu's pages: 0 pause, 1 market, 2 store, 3 ATM, 4 settings, 5 guide.
+		var main = mainUI = Obj("MainMenu", canvas).AddComponent<MainUI>();
 		var pause = Obj("PausePage", main.transform);
 		Label("PauseTitle", pause.transform, "PAUSED", 300);
 		Btn("RESUME", pause.transform, "RESUME", ui.ResumeGame, 100);
-		var market = Obj("MarketPage", main.transform);
 		var store = Obj("StorePage", main.transform);
 		Label("StoreTitle", store.transform, "STORE", 300);
-		main.pages = new[] { pause, market, store };
+		main.pages = new[] { pause, Obj("MarketPage", main.transform), store, Obj("ATMPage", main.transform),
+			Obj("SettingsPage", main.transform), Obj("GuidePage", main.transform) };
 		main.gameObject.SetActive(false);
 		ui.mainUI = main;
 

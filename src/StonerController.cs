@@ -10,7 +10,9 @@ public class StonerController : MonoBehaviour
 {
     [HideInInspector]
     public NPCPlayer PlayerNPC;
-    [HideInInspector]
+    /// <summary>
+    /// Where the player is (this object unless set).
+    /// </summary>
     public Transform player;
     [HideInInspector]
     public ThirdPersonController m_Character;
@@ -29,7 +31,10 @@ public class StonerController : MonoBehaviour
     {
         PlayerNPC = GetComponent<NPCPlayer>();
         m_Character = GetComponent<ThirdPersonController>();
-        player = transform;
+        if (player == null)
+        {
+            player = transform;
+        }
     }
 
     void Start()

@@ -26,8 +26,21 @@ namespace PixelCrushers.DialogueSystem
 			ReadCommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true,
 		};
 
+		// A folder's *.json files are merged, one file a part of the game.
 		public static DialogueDatabase Load(string path)
 		{
+			if (Directory.Exists(path))
+			{
+				var db = new DialogueDatabase();
+				foreach (var part in Directory.GetFiles(path, "*.json").OrderBy(f => f).Select(Load))
+				{
+					db.actors.AddRange(part.actors.Where(a => db.actors.All(b => b.name != a.name)));
+					foreach (var v in part.variables) db.variables[v.Key] = v.Value;
+					foreach (var q in part.quests) db.quests[q.Key] = q.Value;
+					db.conversations.AddRange(part.conversations);
+				}
+				return db;
+			}
 			if (!File.Exists(path))
 			{
 				Debug.LogError("Dialogue System: no dialogue database at " + path);

@@ -48,7 +48,7 @@ namespace PixelCrushers.DialogueSystem
 	// resets the Lua tables to it; only the first instance lives, a later one destroys its GameObject.
 	public class DialogueSystemController : MonoBehaviour
 	{
-		public string databasePath = "Data/Dialogue.json";
+		public string databasePath = "Data/Dialogue";
 		public DisplaySettings displaySettings = new DisplaySettings();
 		public UnityUIDialogueUI dialogueUI;
 

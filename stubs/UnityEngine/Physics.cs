@@ -278,20 +278,16 @@ namespace UnityEngine
 		// once per frame: trigger and collision events from overlaps that start or end
 		internal static void Step()
 		{
-			var cols = Host.LiveComponents().OfType<Collider>().Where(c => c.enabled).Select(c => (c, b: c.bounds)).OrderBy(x => x.b.min.x).ToList();
+			var cols = Host.LiveComponents().OfType<Collider>().Where(c => c.enabled).Select(c => (c, b: c.bounds, rb: c.attachedRigidbody)).OrderBy(x => x.b.min.x).ToList();
 			var nowT = new HashSet<(Collider, Collider)>();
 			var nowC = new HashSet<(Collider, Collider)>();
 			for (int i = 0; i < cols.Count; i++)
 			{
-				var (a, ba) = cols[i];
-				var ra = a.attachedRigidbody;
+				var (a, ba, ra) = cols[i];
 				for (int j = i + 1; j < cols.Count && cols[j].b.min.x <= ba.max.x; j++)
 				{
-					var (b, bb) = cols[j];
-					if (a.gameObject == b.gameObject || !ba.Intersects(bb) || ignored.Contains((a, b))) continue;
-					var rb = b.attachedRigidbody;
-					if (ra == null && rb == null || ra != null && ra == rb) continue;
-					if (!Geo.Overlap(a, b)) continue;
+					var (b, bb, rb) = cols[j];
+					if (ra is null && rb is null || ra == rb || a.gameObject == b.gameObject || !ba.Intersects(bb) || ignored.Contains((a, b)) || !Geo.Overlap(a, b)) continue;
 					var key = a.id < b.id ? (a, b) : (b, a);
 					if (a.isTrigger || b.isTrigger) nowT.Add(key);
 					else if (ra != null && !ra.isKinematic || rb != null && !rb.isKinematic) nowC.Add(key);

@@ -36,7 +36,7 @@ namespace UnityEngine.Events
 			{
 				if (!call.target) continue;
 				object a = call.hasArgument ? call.stringArgument : arg;
-				var m = Messages.Find(call.target.GetType(), call.methodName, a, true) ?? call.target.GetType().GetMethod(call.methodName);
+				var m = Messages.Find(call.target.GetType(), call.methodName, a, true);
 				if (m == null) { Debug.LogError("Missing method " + call.methodName + " on " + call.target); continue; }
 				Messages.Invoke(call.target, m, a);
 			}
