@@ -210,11 +210,11 @@ public static partial class Scenes
 		body.references.rightHand = Obj("RightHand", go.transform, 1.2f, 0.3f).transform;
 		go.AddComponent<ThirdPersonController>();
 		go.AddComponent<Combat>();
+		var stoner = go.AddComponent<StonerController>();
+		stoner.player = go.transform;
 		var npc = go.AddComponent<NPCPlayer>();
 		npc.isPlayer = true;
 		npc.settings = new NPCSettings { ownGangName = GanglandManager.GangName.PLAYER, isMale = true };
-		var stoner = go.AddComponent<StonerController>();
-		stoner.player = go.transform;
 		Object.FindObjectOfType<OutfitInventory>().dude = go;
 		return go;
 	}
