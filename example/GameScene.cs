@@ -21,7 +21,6 @@ public static partial class Scenes
 		MainCamera();
 		player = Player(new Vector3(0, 0, 0));
 		GameUI(canvas);
-		World(managers);
 		BuildSettings();
 		BuildMarket();
 		BuildCustomers();
@@ -79,14 +78,12 @@ public static partial class Scenes
 		Add<BelriDor.Input.CustomInput>(input);
 		Add<BelriDor.Input.InputManager>(input);
 
-		var skillz = Add<Skillz>(go);
-		skillz.skillInventory = SkillItems();
-		Add<WeaponInventory>(go).weaponInventory = WeaponItems();
-		var outfits = Add<OutfitInventory>(go);
-		outfits.outfits = OutfitItems();
-		outfits.textures = new Texture[0];
-		Add<CrewInventory>(go).crewInventory = new CrewItem[0];
-		Add<CarInventory>(go).carInventory = new CarItem[0];
+		// their items are the market's (BuildMarket)
+		Add<Skillz>(go);
+		Add<WeaponInventory>(go);
+		Add<OutfitInventory>(go);
+		Add<CrewInventory>(go);
+		Add<CarInventory>(go);
 		Add<DrugInventory>(go).drugs = new DrugItem[0];
 
 		var gangland = Add<GanglandManager>(go);
@@ -111,51 +108,6 @@ public static partial class Scenes
 	static Setting NewSetting(Setting.Type type, params string[] states)
 	{
 		return new Setting { settingType = type, states = states };
-	}
-
-	static SkillItem[] SkillItems()
-	{
-		var root = Obj("SkillItems");
-		var items = new System.Collections.Generic.List<SkillItem>();
-		foreach (Skillz.SkillType type in System.Enum.GetValues(typeof(Skillz.SkillType)))
-		{
-			var item = Obj(type.ToString(), root.transform).AddComponent<SkillItem>();
-			item.skill = type;
-			item.title = type.ToString().ToUpperInvariant();
-			item.price = 5;
-			items.Add(item);
-		}
-		return items.ToArray();
-	}
-
-	static WeaponItem[] WeaponItems()
-	{
-		var root = Obj("WeaponItems");
-		var unarmed = Obj("Unarmed", root.transform).AddComponent<WeaponItem>();
-		unarmed.title = "FISTS";
-		unarmed.weaponPrefab = WeaponPrefab<WeaponUnarmed>("Fists", Weapon.WeaponType.Unarmed, true);
-		return new[] { unarmed };
-	}
-
-	static GameObject WeaponPrefab<T>(string name, Weapon.WeaponType type, bool melee) where T : Weapon
-	{
-		var go = Host.CreatePrefab(name);
-		var w = go.AddComponent<T>();
-		w.type = type;
-		w.melee = melee;
-		w.weaponIcon = Sprite.Create(name.ToLowerInvariant());
-		return go;
-	}
-
-	static OutfitItem[] OutfitItems()
-	{
-		var root = Obj("OutfitItems");
-		var plain = Obj("Plain", root.transform).AddComponent<OutfitItem>();
-		plain.title = "PLAIN";
-		plain.accessories = new GameObject[0];
-		plain.gangName = GanglandManager.GangName.PLAYER;
-		plain.texture = new Texture2D(1, 1) { name = "Plain" };
-		return new[] { plain };
 	}
 
 	static void MainCamera()
@@ -295,13 +247,5 @@ public static partial class Scenes
 		ui.introUI = intro;
 
 		ui.dialogueUI = Object.FindObjectOfType<UnityUIDialogueUI>();
-	}
-
-	static void World(GameObject managers)
-	{
-		var customers = Obj("Customers");
-		var cm = customers.AddComponent<CustomerManager>();
-		cm.poolName = "customerPool";
-		cm.areas = new CustomerArea[0];
 	}
 }

@@ -72,6 +72,14 @@ public class CarManager : dalreno.Singleton<CarManager>
             return;
         }
         Transform point = spawnPoints[Random.Range(0, spawnPoints.Length)];
+        // A point still taken by a car that has not driven off waits for another turn.
+        foreach (Transform car in traffic)
+        {
+            if (UT.Distance(car.position, point.position) < UT.Sqr(5f))
+            {
+                return;
+            }
+        }
         // Squared distances: a quarter of far is half of carDistance.
         float distance = UT.Distance(point.position, player);
         if (distance <= far && distance >= far * 0.25f)

@@ -13,7 +13,8 @@ public class DeadUI : MonoBehaviour
 	public void Show()
 	{
 		Mission mission = MissionManager.Instance.currentMission;
-		message.text = mission != null ? mission.FailMessage : deadMessage;
+		// A mission that succeeded stays current until the next one starts; only a running one failed.
+		message.text = mission != null && mission.IsActive ? mission.FailMessage : deadMessage;
 		panel.SetActive(true);
 	}
 

@@ -25,9 +25,12 @@ public class GameStateManager : Singleton<GameStateManager>
 		if (!gameOver) return;
 		gameOver = false;
 
+		// A mission can fail while the player drives; the player comes back on foot.
+		Manager.Instance.stoner.ExitCar();
 		NPCPlayer player = Manager.Instance.stoner.PlayerNPC;
 		player.ResetPlayer(NearestRespawnPoint(player.transform.position));
-		MissionManager.Instance.ResetMission();
+		Mission mission = MissionManager.Instance.currentMission;
+		if (mission != null && mission.IsActive) MissionManager.Instance.ResetMission();
 		GanglandManager.Instance.ClearHeat();
 		FXManager.Instance.ShowDead(false);
 		UI.Instance.ShowHUD();

@@ -9,9 +9,17 @@ public class HudUI : MonoBehaviour
 {
 	public GameObject hud;
 	public Button actionButton;     // shared with the usable prompts (UsableUI)
+	public GameObject walkControls; // attack and weapon buttons
+	public GameObject carControls;  // pedals and the exit button
 
 	public void Show(bool show)
 	{
 		hud.SetActive(show);
+	}
+
+	public void ShowCarControls(bool driving)
+	{
+		walkControls.SetActive(!driving);
+		carControls.SetActive(driving);
 	}
 }

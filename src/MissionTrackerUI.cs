@@ -36,7 +36,7 @@ public class MissionTrackerUI : MonoBehaviour
 		else if (!string.IsNullOrEmpty(missions.repeatMissionMessage))
 		{
 			title.text = string.Empty;
-			entry.text = missions.repeatMissionMessage;
+			entry.text = FormattedText.Parse(missions.repeatMissionMessage, DialogueManager.MasterDatabase.emphasisSettings).text;
 			panel.SetActive(true);
 		}
 		else

@@ -6,14 +6,9 @@ using UnityEngine;
 /// </summary>
 public class NameGenerator : dalreno.Singleton<NameGenerator>
 {
-    public string[] maleNames = {
-        "James", "Mike", "Tony", "Chris", "Dave", "Eddie", "Frank", "Gary", "Hank", "Jake",
-        "Kevin", "Larry", "Marcus", "Nick", "Oscar", "Pete", "Ray", "Steve", "Tyrone", "Vince"
-    };
-    public string[] femaleNames = {
-        "Anna", "Becky", "Carla", "Diana", "Emma", "Fiona", "Grace", "Holly", "Irene", "Jade",
-        "Kate", "Linda", "Maria", "Nina", "Olivia", "Paula", "Rosa", "Sara", "Tina", "Vicky"
-    };
+    // Set in the scene.
+    public string[] maleNames;
+    public string[] femaleNames;
 
     public string GetName(bool isMale)
     {

@@ -138,6 +138,7 @@ public class StonerController : MonoBehaviour
         }
         GameCamera.Instance.SetTarget(car.transform);
         GameCamera.Instance.SetCarMode();
+        UI.Instance.hudUI.ShowCarControls(true);
         Show(false);
     }
 
@@ -153,6 +154,7 @@ public class StonerController : MonoBehaviour
         input.mode = PlayerInput.ControlMode.PlayerControlledThirdPerson;
         transform.position = car.transform.TransformPoint(new Vector3(-exitDistance, 0, 0));
         car = null;
+        UI.Instance.hudUI.ShowCarControls(false);
         Show(true);
         GameCamera.Instance.SetPlayerMode();
         GameCamera.Instance.SetTarget(transform);

@@ -30,6 +30,8 @@ public class WL : Singleton<WL>
 	{
 		UpdateCapacity();
 		Skillz.Instance.onSkillUpgraded += UpdateCapacity;
+		// A level rise saves through SaveManager only.
+		SaveManager.Instance.onSave += OnSave;
 	}
 
 	void OnDestroy()

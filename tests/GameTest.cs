@@ -16,9 +16,11 @@ public abstract class GameTest
 		Host.Reset();
 	}
 
-	// Loads the game scene as the title screen's PLAY does, and runs its first frames.
+	// Loads the game scene as the title screen's PLAY does, and runs its first frames. The save has
+	// seen the opening cutscene (MissionsTests plays it).
 	protected static void StartGame()
 	{
+		PlayerPrefs.SetInt("IntroShown", 1);
 		Host.LoadScene(0);
 		Host.LoadScene(1);
 		Host.Run(0.5f);

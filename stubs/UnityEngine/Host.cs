@@ -220,7 +220,7 @@ namespace UnityEngine
 		}
 
 		// ---- typed input ----
-		const string Help = "commands: tap NAME | wait SECONDS | move NAME X Y Z | key KEYCODE | pause | resume | screen | quit";
+		const string Help = "commands: tap NAME | press NAME | release NAME | drag NAME X Y | wait SECONDS | move NAME X Y Z | key KEYCODE | pause | resume | screen | quit";
 
 		public static void Play(TextReader input, TextWriter output)
 		{
@@ -263,6 +263,23 @@ namespace UnityEngine
 							if (go == null) output.WriteLine("no active object named " + string.Join(" ", parts.Skip(1).Take(parts.Length - 4)));
 							else go.transform.position = new Vector3(x, y, z);
 							return true;
+						}
+					case "press":
+					case "release":
+					case "drag":
+						{
+							// on-screen touch controls (Easy Touch): hold a button, let go, drag a stick or pad by X Y
+							bool drag = parts[0].ToLowerInvariant() == "drag";
+							float x = 0, y = 0;
+							if (drag && (parts.Length < 4 || !float.TryParse(parts[^2], NumberStyles.Float, inv, out x) || !float.TryParse(parts[^1], NumberStyles.Float, inv, out y)))
+							{ output.WriteLine("usage: drag NAME X Y"); return true; }
+							string name = string.Join(" ", parts.Skip(1).Take(parts.Length - (drag ? 3 : 1)));
+							var go = Live().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+							if (go == null) output.WriteLine("no active control named " + name);
+							else if (drag) go.SendMessage("Move", new Vector2(x, y), SendMessageOptions.DontRequireReceiver);
+							else if (parts[0].ToLowerInvariant() == "press") go.SendMessage("Press", 1f, SendMessageOptions.DontRequireReceiver);
+							else go.SendMessage("Release", SendMessageOptions.DontRequireReceiver);
+							return !QuitRequested;
 						}
 					case "tap":
 						{

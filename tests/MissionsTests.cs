@@ -1,0 +1,122 @@
+using PixelCrushers.DialogueSystem;
+using UnityEngine;
+using Xunit;
+
+public class MissionsTests : GameTest
+{
+	// A launch as the save has it (StartGame marks the cutscene seen).
+	static void Boot()
+	{
+		Host.LoadScene(0);
+		Host.LoadScene(1);
+		Host.Run(0.5f);
+	}
+
+	// Walks up to the boss and uses him with the HUD's action button.
+	static string TalkToPothead()
+	{
+		Type("move Stoner -10 0 10");
+		Host.Run(0.5f);
+		return Type("tap ActionButton", "screen");
+	}
+
+	// Starts "Mission1" with the boss, watches its intro, then picks up the stash at the warehouse.
+	static void StartAndFindTheStash()
+	{
+		Assert.Contains("took my stash", TalkToPothead());
+		Type("tap Response1");
+		Assert.True(QuestLog.IsQuestActive("Mission1"));
+		Host.Run(1);
+		Assert.Contains("FIND THE STASH", Host.ScreenText());
+		Host.Run(6);
+		string screen = Host.ScreenText();
+		Assert.DoesNotContain("FIND THE STASH", screen);
+		Assert.Contains("Find the Stash", screen);
+		Assert.Contains("Get the Pothead's stash back from the old warehouse", screen);
+		Type("move Stoner 40 0 -40");
+		Host.Run(1);
+		Assert.Contains("Take the stash to the Pothead", Host.ScreenText());
+	}
+
+	static void AssertEntries(QuestState first, QuestState second)
+	{
+		Assert.Equal(first, QuestLog.GetQuestEntryState("Mission1", 1));
+		Assert.Equal(second, QuestLog.GetQuestEntryState("Mission1", 2));
+	}
+
+	[Fact]
+	public void MissionFromItsBossIsTrackedCompletedAndSavedOnce()
+	{
+		StartGame();
+		Assert.Equal(0, WL.Instance.Level);
+		StartAndFindTheStash();
+		Assert.Equal(20, WL.Instance.Weed);
+		TalkToPothead();
+		Type("tap Response1");
+		Assert.Contains("Mission Complete: Find the Stash", Host.ScreenText());
+		Assert.Equal(1, WL.Instance.Level);
+		Assert.Equal(QuestState.Success, QuestLog.GetQuestState("Mission1"));
+		AssertEntries(QuestState.Success, QuestState.Success);
+		Host.Run(1);
+		Assert.DoesNotContain("Take the stash", Host.ScreenText());
+		NoErrors();
+
+		Restart();
+		Assert.Equal(1, WL.Instance.Level);
+		Assert.Equal(QuestState.Success, QuestLog.GetQuestState("Mission1"));
+		AssertEntries(QuestState.Success, QuestState.Success);
+		Assert.Contains("Thanks again", TalkToPothead());
+		Lua.Run("StartMission(\"Mission1\")");
+		Assert.Null(Object.FindObjectOfType<Mission>());
+		Assert.Equal(QuestState.Success, QuestLog.GetQuestState("Mission1"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void FailedMissionResetsToItsFirstEntryAndRestoresTheWeed()
+	{
+		StartGame();
+		WL.Instance.Weed = 5;
+		StartAndFindTheStash();
+		Assert.Equal(25, WL.Instance.Weed);
+		AssertEntries(QuestState.Success, QuestState.Active);
+		TalkToPothead();
+		Type("tap Response2");
+		Assert.Contains("\"Find the Stash\" Mission Failed! Nobody rips off the Pothead.", Host.ScreenText());
+		Type("tap RESPAWN");
+		Host.Run(1);
+		Assert.Equal(QuestState.Unassigned, QuestLog.GetQuestState("Mission1"));
+		AssertEntries(QuestState.Active, QuestState.Unassigned);
+		Assert.Equal(5, WL.Instance.Weed);
+		Assert.Null(Object.FindObjectOfType<Mission>());
+		Assert.Contains("Talk to Pothead to repeat \"Find the Stash\"", Host.ScreenText());
+		Assert.Equal(0, WL.Instance.Level);
+		Assert.Contains("took my stash", TalkToPothead());
+		NoErrors();
+	}
+
+	[Fact]
+	public void OpeningCutsceneRunsToTheEndOnceAndNotOnTheNextLaunch()
+	{
+		Boot();
+		Assert.NotNull(Object.FindObjectOfType<IntroSequence>());
+		Assert.DoesNotContain("$0", Host.ScreenText());
+		Host.Run(20);
+		Assert.Contains("IN ASSOCIATION WITH", Host.ScreenText());
+		Assert.Equal(0, ASS.Instance.GetInt("IntroShown"));
+		Host.Run(30);
+		Assert.Null(Object.FindObjectOfType<IntroSequence>());
+		Assert.Equal(1, ASS.Instance.GetInt("IntroShown"));
+		Assert.True(Object.FindObjectOfType<CarManager>().enabled);
+		Assert.True(Object.FindObjectOfType<BelriDor.CameraManager>().enabled);
+		Assert.Contains("$0", Host.ScreenText());
+		NoErrors();
+
+		Host.Reset();
+		Boot();
+		Assert.Null(Object.FindObjectOfType<IntroSequence>());
+		Assert.Null(Object.FindObjectOfType<IntroHelper>());
+		Assert.Contains("$0", Host.ScreenText());
+		NoErrors();
+	}
+}
