@@ -146,8 +146,8 @@ public static partial class Scenes
 		door.AddComponent<UsableCar>();
 
 		// ---- hit effects: blood on bodies, holes in walls (ParticleManager spawns them from "fxPool") ----
-		var fx = Obj("fxPool").AddComponent<SpawnPool>();
-		fx.poolName = "fxPool";
+		// Registered at once, so the camera's ParticleManager, woken before this part's objects, finds it.
+		var fx = PoolManager.Pools.Create("fxPool");
 		foreach (string name in new[] { "Blood2_1", "Blood2_2", "Blood2_3", "ConcreteHole", "MetalHole", "DirtHole" })
 		{
 			var prefab = Host.CreatePrefab(name);

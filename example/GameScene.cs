@@ -84,7 +84,7 @@ public static partial class Scenes
 		Add<OutfitInventory>(go);
 		Add<CrewInventory>(go);
 		Add<CarInventory>(go);
-		Add<DrugInventory>(go).drugs = new DrugItem[0];
+		Add<DrugInventory>(go);
 
 		var gangland = Add<GanglandManager>(go);
 		gangland.gangs = new Gang[0];

@@ -48,6 +48,7 @@ public class CombatTests : GameTest
 		Type("release ATTACK");
 		Host.Run(0.5f);
 		Assert.InRange(60 - thug.Health, 14.5f, 15.1f);
+		System.Console.WriteLine("QQ quality " + QualityManager.Instance.CurrentQuality.qualityLevel + " fx " + PathologicalGames.PoolManager.Pools["fxPool"].Count);
 		Assert.Equal(11, gun.remainingInMagazine);
 
 		// Four more rounds: 60 health is gone at 0 and dead below it.

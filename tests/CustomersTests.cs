@@ -12,7 +12,6 @@ public class CustomersTests : GameTest
 	{
 		StartGame();
 		WL.Instance.Weed = weed;
-		Manager.Instance.stoner.PlayerNPC.settings.ownGangName = GanglandManager.GangName.NONE; // TEMP
 		WalkIn();
 	}
 
@@ -132,6 +131,8 @@ public class CustomersTests : GameTest
 		Assert.NotNull(back);
 		Assert.Equal(1, back.info.npcTrust);
 		Assert.Equal(name, back.npc.usable.overrideName);
+		Assert.True(back.npc.mapIcon.enabled);
+		Assert.True(AreaCustomers().Count(c => c.info.isSpecial) <= 1);   // one at a time
 		NoErrors();
 	}
 }

@@ -283,7 +283,10 @@ namespace UnityEngine
 						}
 					case "tap":
 						{
-							var button = Live().Where(g => g.name == arg && g.activeInHierarchy).Select(g => g.GetComponent<Button>()).FirstOrDefault(b => b != null);
+							// by the object's name, else by the label a player reads on it
+							var button = Live().Where(g => g.name == arg && g.activeInHierarchy).Select(g => g.GetComponent<Button>()).FirstOrDefault(b => b != null)
+								?? Live().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Button>())
+									.FirstOrDefault(b => b != null && b.GetComponentsInChildren<Text>().Any(t => t.text == arg));
 							if (button == null) output.WriteLine("no active button named " + arg);
 							else if (!button.IsInteractable() || !button.isActiveAndEnabled) output.WriteLine(arg + " is not interactable");
 							else button.onClick.Invoke();
