@@ -143,7 +143,7 @@ public static partial class Scenes
 			return go;
 		}
 		cityCars = Obj("CarManager").AddComponent<CarManager>();
-		cityCars.cars = new[] { new CarInfo { prefab = Car("Sedan"), chance = 3 }, new CarInfo { prefab = Car("Pickup") } };
+		cityCars.cars = new[] { new CarInfo { prefab = Car("Sedan"), chance = 3 }, new CarInfo { prefab = Car("Van") } };
 		var roads = new[] { new Vector3(40, 0, 10), new Vector3(-45, 0, 0), new Vector3(5, 0, -50), new Vector3(60, 0, 150), new Vector3(-100, 0, 120) };
 		cityCars.spawnPoints = System.Array.ConvertAll(roads, p => { var t = Obj("CarSpawn", cityCars.transform).transform; t.position = p; return t; });
 

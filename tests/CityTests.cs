@@ -147,6 +147,7 @@ public class CityTests : GameTest
 		var pool = PoolManager.Pools["Cars"];
 		Assert.Equal(tier.carMaxCount, Live(pool).Length);
 		Assert.All(Live(pool), c => Assert.InRange(Far(c), tier.carDistance / 2, tier.carDistance));
+		Assert.Equal(tier.carMaxCount, Live(pool).Select(c => c.position).Distinct().Count());	// one car a spot
 
 		Type("move Stoner 0 0 600", "wait 2");
 		Assert.Empty(Live(pool));

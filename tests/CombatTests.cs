@@ -1,4 +1,5 @@
 using DarkTonic.MasterAudio;
+using PathologicalGames;
 using PixelCrushers.DialogueSystem;
 using UnityEngine;
 using Xunit;
@@ -27,6 +28,7 @@ public class CombatTests : GameTest
 	public void ShootingSpendsTheMagazineReloadsFromTheReserveAndKills()
 	{
 		Start();
+		QualityManager.Instance.SetQualityTo(1);   // hit effects show from the middle tier up
 		WeaponInventory.Instance.AddWeapon("Pistol", 1, 24);
 		Type("tap WEAPON");
 		var gun = (WeaponGunBase)me.weapon;
@@ -48,7 +50,7 @@ public class CombatTests : GameTest
 		Type("release ATTACK");
 		Host.Run(0.5f);
 		Assert.InRange(60 - thug.Health, 14.5f, 15.1f);
-		System.Console.WriteLine("QQ quality " + QualityManager.Instance.CurrentQuality.qualityLevel + " fx " + PathologicalGames.PoolManager.Pools["fxPool"].Count);
+		Assert.Equal(1, PoolManager.Pools["fxPool"].Count);   // blood where it hit
 		Assert.Equal(11, gun.remainingInMagazine);
 
 		// Four more rounds: 60 health is gone at 0 and dead below it.

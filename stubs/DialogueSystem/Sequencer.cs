@@ -175,4 +175,10 @@ namespace PixelCrushers.DialogueSystem.SequencerCommands
 			Stop();
 		}
 	}
+
+	// Camera(angle): camera angles belong to the renderer, which is not rebuilt; the command only finishes.
+	public class SequencerCommandCamera : SequencerCommand
+	{
+		public void Start() { Stop(); }
+	}
 }
