@@ -77,7 +77,7 @@ public class CarManager : dalreno.Singleton<CarManager>
         {
             if (UT.Distance(car.position, point.position) < UT.Sqr(5f))
             {
-                //return;
+                return;
             }
         }
         // Squared distances: a quarter of far is half of carDistance.

@@ -147,13 +147,15 @@ public class CityTests : GameTest
 		var pool = PoolManager.Pools["Cars"];
 		Assert.Equal(tier.carMaxCount, Live(pool).Length);
 		Assert.All(Live(pool), c => Assert.InRange(Far(c), tier.carDistance / 2, tier.carDistance));
-		Assert.Equal(tier.carMaxCount, Live(pool).Select(c => c.position).Distinct().Count());	// one car a spot
 
+		// Back from far away, with one road left: one car on it, not two on top of each other.
 		Type("move Stoner 0 0 600", "wait 2");
 		Assert.Empty(Live(pool));
+		var cars = CarManager.Instance;
+		cars.spawnPoints = new[] { cars.spawnPoints[0] };
 		Type("move Stoner 0 0 0", "wait 5");
-		Assert.NotEmpty(Live(pool));
-		CarManager.Instance.enabled = false;
+		Assert.Single(Live(pool));
+		cars.enabled = false;
 		Host.Run(5);
 		Assert.Empty(Live(pool));
 		NoErrors();

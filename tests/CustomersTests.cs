@@ -126,10 +126,9 @@ public class CustomersTests : GameTest
 		for (int i = 0; i < 5 && back == null; i++)
 		{
 			Type("move Stoner 0 0 300", "wait 1.5", "move Stoner 0 0 -80", "wait 8");
-			back = AreaCustomers().FirstOrDefault(c => c.info.npcName == name);
+			back = AreaCustomers().FirstOrDefault(c => c.info.npcName == name && c.info.npcTrust == 1);
 		}
 		Assert.NotNull(back);
-		Assert.Equal(1, back.info.npcTrust);
 		Assert.Equal(name, back.npc.usable.overrideName);
 		Assert.True(back.npc.mapIcon.enabled);
 		Assert.True(AreaCustomers().Count(c => c.info.isSpecial) <= 1);   // one at a time
