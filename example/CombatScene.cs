@@ -52,29 +52,23 @@ public static partial class Scenes
 		// ---- HUD: a stick to walk or steer, a pad to look around, the camera button; on foot attack and
 		// weapon, in a car the pedals and the exit ----
 		HudUI hud = ui.hudUI;
-		ETCTouchPad Pad<T>(string name, float y, float x) where T : ETCTouchPad
+		T Touch<T>(string name, Transform parent, float y, float x, string label = null) where T : Component
 		{
-			var pad = Img(name, hud.transform, y).gameObject.AddComponent<T>();
-			pad.transform.localPosition = new Vector3(x, y, 0);
-			return pad;
+			var img = Img(name, parent, y);
+			img.transform.localPosition = new Vector3(x, y, 0);
+			if (label != null) Label("Label", img.transform, label);
+			return img.gameObject.AddComponent<T>();
 		}
-		ETCButton Pedal(string name, Transform parent, string label, float y, float x)
-		{
-			var b = Img(name, parent, y).gameObject.AddComponent<ETCButton>();
-			b.transform.localPosition = new Vector3(x, y, 0);
-			Label("Label", b.transform, label);
-			return b;
-		}
-		var stick = Pad<ETCJoystick>("Joystick", -350, -500);
+		var stick = Touch<ETCJoystick>("Joystick", hud.transform, -350, -500);
 		stick.onMove.AddListener(input.OnJoystickMove);
 		stick.onMoveEnd.AddListener(input.OnJoystickEnd);
-		var pad = Pad<ETCTouchPad>("TouchPad", 0, 300);
+		var pad = Touch<ETCTouchPad>("TouchPad", hud.transform, 0, 300);
 		pad.onMove.AddListener(input.OnTouchPadMove);
 		pad.onMoveEnd.AddListener(input.OnTouchPadEnd);
 		Btn("CAMERA", hud.transform, "CAMERA", managers.GetComponent<GameCamera>().ToggleCameraModes, 400, 550);
 
 		hud.walkControls = Obj("WalkControls", hud.transform);
-		var attack = Pedal("ATTACK", hud.walkControls.transform, "ATTACK", -350, 550);
+		var attack = Touch<ETCButton>("ATTACK", hud.walkControls.transform, -350, 550, "ATTACK");
 		attack.onPressedValue.AddListener(v => stoner.AttackDown());
 		attack.onUp.AddListener(stoner.AttackUp);
 		var weapon = Btn("WEAPON", hud.walkControls.transform, "WEAPON", stoner.SwitchWeapon, -200, 550);
@@ -82,19 +76,19 @@ public static partial class Scenes
 		weapons.bulletCount = Label("Ammo", weapon.transform, "", -40);
 
 		hud.carControls = Obj("CarControls", hud.transform);
-		var gas = Pedal("GAS", hud.carControls.transform, "GAS", -350, 550);
+		var gas = Touch<ETCButton>("GAS", hud.carControls.transform, -350, 550, "GAS");
 		gas.onPressedValue.AddListener(input.OnAccelPressed);
 		gas.onUp.AddListener(input.OnAccelEnd);
-		var brake = Pedal("BRAKE", hud.carControls.transform, "BRAKE", -350, 350);
+		var brake = Touch<ETCButton>("BRAKE", hud.carControls.transform, -350, 350, "BRAKE");
 		brake.onPressedValue.AddListener(input.OnBrakePressed);
 		brake.onUp.AddListener(input.OnBrakeEnd);
 		Btn("EXIT CAR", hud.carControls.transform, "EXIT CAR", stoner.ExitCar, -200, 550);
 		hud.carControls.SetActive(false);
 
-		// ---- where the player comes back after dying: home, and downtown ----
+		// ---- where the player comes back after dying: home, and the edge of Downtown (to the south) ----
 		Transform Point(string name, Vector3 p) { var t = Obj(name).transform; t.position = p; return t; }
 		managers.GetComponent<GameStateManager>().respawnPoints = new[] {
-			Point("RespawnHome", new Vector3(0, 0, -2)), Point("RespawnDowntown", new Vector3(0, 0, 110)) };
+			Point("RespawnHome", new Vector3(0, 0, -2)), Point("RespawnDowntown", new Vector3(0, 0, -40)) };
 
 		// ---- a Blood gangster hanging around near the start, fists up ----
 		var thug = Obj("Thug");

@@ -34,9 +34,21 @@ public static partial class Scenes
 		var cm = root.AddComponent<CustomerManager>();
 		cm.poolName = "customerPool";
 		cm.spawner = spawner;
+		// Downtown, from level 0. Areas start off: CustomerManager switches them on from the player's level.
+		var downtown = Obj("Downtown");
+		downtown.transform.position = new Vector3(0, 0, -100);
+		var zone = downtown.AddComponent<BoxCollider>();
+		zone.isTrigger = true;
+		zone.size = new Vector3(100, 20, 100);
+		downtown.AddComponent<DMM.DMMapIcon>().iconName = "Downtown";
+		var area = downtown.AddComponent<CustomerArea>();
+		area.zoneCollider = zone;
+		area.minSpecialCustomers = 1;
 		var special = Customer("Rasta", true);
 		special.GetComponent<NPCCustomer>().maxAge = 40;
-		cm.areas = new[] { Area("Downtown", new Vector3(0, 0, -100), 0, 25, special) };
+		area.specialCustomers = new[] { special };
+		downtown.SetActive(false);
+		cm.areas = new[] { area };
 
 		// The usable prompt: the selector on the player sends OnUse to what it picks through the HUD's action button.
 		var selector = Obj("UsableSelector", player.transform, 1).AddComponent<UsableSelectorHUD>();
@@ -54,25 +66,6 @@ public static partial class Scenes
 		var action = ui.hudUI.actionButton;
 		action.image = action.GetComponent<Image>();
 		action.gameObject.SetActive(false);
-	}
-
-	static CustomerArea Area(string name, Vector3 position, int level, int maxPrice, GameObject special)
-	{
-		var go = Obj(name);
-		go.transform.position = position;
-		var zone = go.AddComponent<BoxCollider>();
-		zone.isTrigger = true;
-		zone.size = new Vector3(100, 20, 100);
-		go.AddComponent<DMM.DMMapIcon>().iconName = name;
-		var area = go.AddComponent<CustomerArea>();
-		area.areaLevel = level;
-		area.maxPrice = maxPrice;
-		area.zoneCollider = zone;
-		area.minSpecialCustomers = 1;
-		area.specialCustomers = new[] { special };
-		// CustomerManager switches areas on from the player's level.
-		go.SetActive(false);
-		return area;
 	}
 
 	static GameObject Customer(string name, bool male)

@@ -164,7 +164,7 @@ public static partial class Scenes
 		}
 		var outfits = managers.GetComponent<OutfitInventory>();
 		outfits.outfits = new[] {
-			Outfit("Street", "STREET", 1, 0, GanglandManager.GangName.PLAYER),
+			Outfit("Street", "STREET", 1, 0, GanglandManager.GangName.NONE),
 			Outfit("Blood", "BLOOD", 2, 15, GanglandManager.GangName.BLOOD, bandana),
 			Outfit("Crip", "CRIP", 3, 20, GanglandManager.GangName.CRIP, cap),
 		};

@@ -32,7 +32,6 @@ public class CombatTests : GameTest
 		WeaponInventory.Instance.AddWeapon("Pistol", 1, 24);
 		Type("tap WEAPON");
 		var gun = (WeaponGunBase)me.weapon;
-		gun.fireFX = gun.GetComponentInChildren<FireFX>(true); // TEMP
 		Assert.Equal("Pistol(Clone)", gun.name);
 		Assert.Contains("24 - 0", Host.ScreenText());
 
@@ -62,7 +61,7 @@ public class CombatTests : GameTest
 		Assert.Equal(1, DialogueLua.GetVariable("GangstersKilled").AsInt);
 
 		// The body is taken away once the player is far enough.
-		Type("move Stoner 0 0 -100");
+		Type("move Stoner 0 0 100");
 		Host.Run(1);
 		Assert.True(thug == null);
 		NoErrors();
@@ -121,11 +120,11 @@ public class CombatTests : GameTest
 		Assert.Contains("ATTACK", Host.ScreenText());
 		Assert.DoesNotContain("You got wasted!", Host.ScreenText());
 
-		// Shot dead by the thug downtown after a mission succeeded: no mission failed, back at the
+		// Shot dead by the thug near Downtown after a mission succeeded: no mission failed, back at the
 		// nearest point, with the police off the player's back.
 		Lua.Run("StartMission(\"Mission1\")");
 		Lua.Run("FinishMission(\"Mission1\")");
-		Type("move Stoner 0 0 100");
+		Type("move Stoner 0 0 -35");
 		GanglandManager.Instance.GetGangInfo(Gangs.POLICE).IncreaseHeat();
 		me.GotShot(thug, me.transform.position, 150);
 		Host.Step();
@@ -134,7 +133,7 @@ public class CombatTests : GameTest
 		Assert.Contains("You got wasted!", Host.ScreenText());
 		Type("tap RESPAWN");
 		Host.Step();
-		Assert.Equal(new Vector3(0, 0, 110), me.transform.position);
+		Assert.Equal(new Vector3(0, 0, -40), me.transform.position);
 		Assert.Equal(0f, GanglandManager.Instance.GetGangInfo(Gangs.POLICE).rivalDic[Gangs.PLAYER].Hatred);
 		Assert.Equal(QuestState.Success, QuestLog.GetQuestState("Mission1"));
 		NoErrors();

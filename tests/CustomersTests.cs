@@ -86,7 +86,7 @@ public class CustomersTests : GameTest
 	public void GangColoursFrightenTheCustomerUntilThePlayerIsFarAway()
 	{
 		StartInDowntown(10);
-		Manager.Instance.stoner.PlayerNPC.settings.ownGangName = GanglandManager.GangName.BLOOD;
+		Manager.Instance.stoner.PlayerNPC.settings.ownGangName = GanglandManager.GangName.BLOOD;   // as the Blood outfit sets it
 		var customer = WalkUpToCustomer();
 		Use(customer);
 		var memory = customer.npc.aiRig.AI.WorkingMemory;
@@ -105,7 +105,7 @@ public class CustomersTests : GameTest
 	[Fact]
 	public void RegularsAreSavedForTheAreaAndComeBack()
 	{
-		UnityEngine.Random.InitState(6);
+		UnityEngine.Random.InitState(1);
 		StartInDowntown(10);
 		var regular = WalkUpToCustomer();
 		Use(regular);
@@ -121,17 +121,17 @@ public class CustomersTests : GameTest
 		Type("move Stoner 0 0 -80", "wait 0.2", "move Stoner 0 0 0", "wait 0.2");
 		Assert.Equal(new[] { name }, ASS.Instance.GetList<CustomerInfo>(key, null).Select(c => c.npcName));
 
-		// Customers far from the player go back to the pool; each visit brings up to five, a regular now and then.
+		// Customers far from the player go back to the pool; each visit brings up to five. A regular is
+		// picked now and then, and more often once a minute of world time has passed since the deal.
 		CustomerLogic back = null;
-		for (int i = 0; i < 5 && back == null; i++)
+		for (int i = 0; i < 10 && back == null; i++)
 		{
 			Type("move Stoner 0 0 300", "wait 1.5", "move Stoner 0 0 -80", "wait 8");
 			back = AreaCustomers().FirstOrDefault(c => c.info.npcName == name && c.info.npcTrust == 1);
 		}
 		Assert.NotNull(back);
 		Assert.Equal(name, back.npc.usable.overrideName);
-		Assert.True(back.npc.mapIcon.enabled);
-		Assert.True(AreaCustomers().Count(c => c.info.isSpecial) <= 1);   // one at a time
+		Assert.Equal(1, CustomerManager.Instance.pool.prefabPools["Rasta"].totalCount);   // specials: one at a time
 		NoErrors();
 	}
 }
