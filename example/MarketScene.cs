@@ -126,6 +126,7 @@ public static partial class Scenes
 		pistol.aimIKTransform = pistol.shootFrom;
 		pistol.shootFX = "pistolShot"; pistol.reloadFX = "pistolReload"; pistol.cockFX = "pistolCock"; pistol.emptyFX = "gunEmpty";
 		var fire = Obj("FireFX", pistol.shootFrom).AddComponent<FireFX>();
+		pistol.fireFX = fire;
 		GameObject Flash(string name) { var go = Obj(name, fire.transform); go.AddComponent<SpriteRenderer>(); return go; }
 		fire.muzzleFlash = Flash("MuzzleFlash");
 		fire.sideMuzzle = Flash("SideMuzzle");

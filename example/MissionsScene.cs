@@ -53,11 +53,11 @@ public static partial class Scenes
 		counter.type = SetLuaValue.Type.Int;
 		counter.variable = "ItemsCollected";
 		counter.value = "1";
-		var bark = stash.AddComponent<ShowDialogue>();
-		bark.initialize = ShowDialogue.Init.OnTriggerEnter;
-		bark.type = ShowDialogue.Type.Bark;
-		bark.actor = player;
-		bark.message = "Mission1/Stash";
+		var found = stash.AddComponent<ShowDialogue>();
+		found.initialize = ShowDialogue.Init.OnTriggerEnter;
+		found.type = ShowDialogue.Type.Dialogue;
+		found.actor = player;
+		found.message = "Mission1/Stash";
 
 		mission.gameObject.SetActive(false);
 		return level;

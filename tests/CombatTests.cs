@@ -71,7 +71,6 @@ public class CombatTests : GameTest
 	public void APunchLandsOnlyDuringAnAttackState()
 	{
 		Start();
-		float hatred = GanglandManager.Instance.GetGangInfo(Gangs.BLOOD).rivalDic[Gangs.PLAYER].Hatred;
 		Type("move Thug 0 0 3");
 		Host.Step();
 		Assert.Same(thug, me.CurrentTarget);   // in front and near: the fists turn to it
@@ -93,7 +92,17 @@ public class CombatTests : GameTest
 		Assert.Contains("punchHit", MasterAudio.PlayedSounds);
 		Assert.True(thug.anim.GetCurrentAnimatorStateInfo(0).IsTag("Hit"));
 		Assert.Same(me, thug.attacker);
-		Assert.True(GanglandManager.Instance.GetGangInfo(Gangs.BLOOD).rivalDic[Gangs.PLAYER].Hatred > hatred);
+
+		// The plain outfit wears no gang's colours, so the Bloods hold no grudge; in Crip colours they do.
+		var bloods = GanglandManager.Instance.GetGangInfo(Gangs.BLOOD).rivalDic;
+		Assert.False(bloods.ContainsKey(Gangs.NONE));
+		Lua.Run("SetGang(\"CRIP\")");
+		Host.Run(0.5f);
+		Type("press ATTACK");
+		Host.Run(0.1f);
+		Type("release ATTACK");
+		Assert.Equal(60 - 2 * me.settings.combat, thug.Health);
+		Assert.Equal(1.21f, bloods[Gangs.CRIP].Hatred, 3);
 		NoErrors();
 	}
 

@@ -35,6 +35,9 @@ public class MissionsTests : GameTest
 		Assert.Contains("Get the Pothead's stash back from the old warehouse", screen);
 		Type("move Stoner 40 0 -40");
 		Host.Run(1);
+		Assert.Contains("Got the stash", Host.ScreenText());
+		Type("tap Response1");
+		Host.Run(1);
 		Assert.Contains("Take the stash to the Pothead", Host.ScreenText());
 	}
 
