@@ -61,14 +61,7 @@ public static partial class Scenes
 		// A pooled NPC: its AI rig comes from the AI pool on Init.
 		T Walker<T>(string name, NPC.AIType ai, Gangs gang) where T : NPC
 		{
-			var go = Host.CreatePrefab(name);
-			go.AddComponent<Animator>();
-			var rb = go.AddComponent<Rigidbody>();
-			rb.isKinematic = true;
-			rb.mass = 80;
-			var capsule = go.AddComponent<CapsuleCollider>();
-			capsule.center = new Vector3(0, 1.44f, 0); capsule.radius = 0.4f; capsule.height = 2.8f;
-			go.AddComponent<Body>();
+			var go = Character(Host.CreatePrefab(name), 2.8f);
 			go.AddComponent<SetupBody>().accessories = new GameObject[0];
 			go.AddComponent<DMM.DMMapIcon>().enabled = false;
 			go.AddComponent<OverrideActorName>().overrideName = name;

@@ -94,13 +94,7 @@ public static partial class Scenes
 		var thug = Obj("Thug");
 		thug.transform.position = new Vector3(3, 0, 8);
 		thug.transform.LookAt(Vector3.zero);
-		thug.AddComponent<Animator>();
-		var rb = thug.AddComponent<Rigidbody>();
-		rb.isKinematic = true;
-		rb.mass = 80;
-		var capsule = thug.AddComponent<CapsuleCollider>();
-		capsule.center = new Vector3(0, 1.44f, 0); capsule.radius = 0.4f; capsule.height = 2.8f;
-		thug.AddComponent<Body>();
+		Character(thug, 2.8f);
 		Limbs(thug, Obj("RightHand", thug.transform).transform);
 		var setup = thug.AddComponent<SetupBody>();
 		setup.accessories = new GameObject[0];

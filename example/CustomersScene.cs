@@ -70,12 +70,7 @@ public static partial class Scenes
 
 	static GameObject Customer(string name, bool male)
 	{
-		var go = Host.CreatePrefab(name);
-		go.AddComponent<Animator>();
-		go.AddComponent<Rigidbody>().isKinematic = true;
-		var capsule = go.AddComponent<CapsuleCollider>();
-		capsule.center = new Vector3(0, 1.44f, 0); capsule.radius = 0.4f; capsule.height = 2.8f;
-		go.AddComponent<Body>();
+		var go = Character(Host.CreatePrefab(name), 2.8f);
 		go.AddComponent<SetupBody>().accessories = new GameObject[0];
 		go.AddComponent<DMM.DMMapIcon>().enabled = false;
 		go.AddComponent<OverrideActorName>();

@@ -55,14 +55,7 @@ public static partial class Scenes
 		trigger.isTrigger = true;
 		trigger.radius = 10;
 
-		var go = Obj(name, zone.transform);
-		go.AddComponent<Animator>();
-		var rb = go.AddComponent<Rigidbody>();
-		rb.isKinematic = true;
-		rb.useGravity = false;
-		var capsule = go.AddComponent<CapsuleCollider>();
-		capsule.height = 1.8f; capsule.radius = 0.4f; capsule.center = new Vector3(0, 0.9f, 0);
-		go.AddComponent<Body>();
+		var go = Character(Obj(name, zone.transform));
 		go.AddComponent<SetupBody>().accessories = new GameObject[0];
 		go.AddComponent<NavMeshAgent>();
 		go.AddComponent<DMM.DMMapIcon>().icon = Sprite.Create("dealer");

@@ -153,12 +153,7 @@ public static partial class Scenes
 		go.transform.position = position;
 		var target = Obj("PlayerTarget", go.transform, 1);
 		target.tag = "Player";
-		go.AddComponent<Animator>();
-		var rb = go.AddComponent<Rigidbody>();
-		rb.useGravity = false;
-		var capsule = go.AddComponent<CapsuleCollider>();
-		capsule.height = 1.8f; capsule.radius = 0.3f; capsule.center = new Vector3(0, 0.9f, 0);
-		var body = go.AddComponent<Body>();
+		var body = Character(go, 1.8f, 0.3f, false).GetComponent<Body>();
 		body.references.rightHand = Obj("RightHand", go.transform, 1.2f, 0.3f).transform;
 		go.AddComponent<ThirdPersonController>();
 		go.AddComponent<Combat>();

@@ -190,12 +190,7 @@ public static partial class Scenes
 		// ---- crew: NPCHired prefabs, spawned at their item's position ----
 		CrewItem Crew(string name, string title, int level, int price, float health, float combat, float speed, Vector3 spawn)
 		{
-			var go = Host.CreatePrefab(name);
-			go.AddComponent<Animator>();
-			go.AddComponent<Rigidbody>().useGravity = false;
-			var capsule = go.AddComponent<CapsuleCollider>();
-			capsule.height = 1.8f; capsule.radius = 0.3f; capsule.center = new Vector3(0, 0.9f, 0);
-			go.AddComponent<Body>();
+			var go = Character(Host.CreatePrefab(name), 1.8f, 0.3f, false);
 			Limbs(go, Obj("RightHand", go.transform).transform);   // the characters' bones and controller (CombatScene)
 			Obj("Mesh", go.transform).AddComponent<SkinnedMeshRenderer>().material = Mat(name);
 			var body = go.AddComponent<SetupBody>();

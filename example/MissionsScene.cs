@@ -74,14 +74,8 @@ public static partial class Scenes
 	// A boss: an NPC the player uses to talk to; its conversation starts and finishes its missions.
 	static NPCBoss Boss(Transform parent, string name, Vector3 at, string conversation)
 	{
-		var go = Obj(name, parent);
+		var go = Character(Obj(name, parent));
 		go.transform.position = at;
-		go.AddComponent<Animator>();
-		var rb = go.AddComponent<Rigidbody>();
-		rb.isKinematic = true;
-		rb.useGravity = false;
-		var capsule = go.AddComponent<CapsuleCollider>();
-		capsule.height = 1.8f; capsule.radius = 0.4f; capsule.center = new Vector3(0, 0.9f, 0);
 		go.AddComponent<SetupBody>().accessories = new GameObject[0];
 		go.AddComponent<DMM.DMMapIcon>().icon = Sprite.Create("boss");
 		go.AddComponent<OverrideActorName>().overrideName = name;

@@ -31,6 +31,20 @@ public static partial class Scenes
 		};
 	}
 
+	// A character's body as its prefab holds it: animator, rigidbody, capsule and bones.
+	public static GameObject Character(GameObject go, float height = 1.8f, float radius = 0.4f, bool kinematic = true)
+	{
+		go.AddComponent<Animator>();
+		var rb = go.AddComponent<Rigidbody>();
+		rb.isKinematic = kinematic;
+		rb.useGravity = false;
+		rb.mass = 80;
+		var capsule = go.AddComponent<CapsuleCollider>();
+		capsule.height = height; capsule.radius = radius; capsule.center = new Vector3(0, height / 2, 0);
+		go.AddComponent<Body>();
+		return go;
+	}
+
 	// ---- helpers: plain UI objects ----
 	public static GameObject Obj(string name, Transform parent = null, float y = 0, float x = 0)
 	{
