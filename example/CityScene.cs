@@ -78,10 +78,11 @@ public static partial class Scenes
 			return npc.gameObject;
 		}
 
-		// The NPC root the intro switches off: gang turfs (each a GangSpawner whose WaypointRig is the
+		// The NPC root the intro switches off: the pedestrians, gang turfs (each a GangSpawner whose WaypointRig is the
 		// network its gangsters patrol, named after it) and an enemy spawner.
 		cityNPCs = Obj("NPCManager");
 		cityNPCs.AddComponent<NPCManager>();
+		pedestrians.transform.SetParent(cityNPCs.transform);
 		void Turf(string name, Vector3 center, int level, GameObject prefab)
 		{
 			var go = Obj(name, cityNPCs.transform);
