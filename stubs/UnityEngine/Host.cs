@@ -124,6 +124,15 @@ namespace UnityEngine
 			}
 			else obj.destroyed = true;
 		}
+		// A scene's objects are unloaded together: every OnDisable, then every OnDestroy, while the others
+		// still live (a singleton looked up there is found, not made again), then all are gone.
+		static void Unload(List<GameObject> roots)
+		{
+			var comps = roots.SelectMany(go => go.GetComponentsInChildren<Component>(true)).ToList();
+			foreach (var c in comps) if (c.live && !c.destroyed) { c.live = false; Messages.Call(c, "OnDisable"); }
+			foreach (var c in comps) if (c.awoken && !c.destroyed) { c.awoken = false; Messages.Call(c, "OnDestroy"); }
+			foreach (var go in roots) DestroyNow(go);
+		}
 		static void Gone(Component c)
 		{
 			c.destroyed = true;
@@ -183,7 +192,7 @@ namespace UnityEngine
 		{
 			// OnDestroy code may make new objects (a singleton looked up again): repeat, then drop what is left
 			for (int i = 0; i < 5 && all.Exists(g => !g.destroyed); i++)
-				foreach (var go in all.ToList()) if (!go.destroyed && go.transform.parent is null) DestroyNow(go);
+				Unload(all.Where(go => !go.destroyed && go.transform.parent is null).ToList());
 			foreach (var go in all) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
 			PlayerPrefs.Save();
 			all.Clear(); startQueue.Clear(); destroyQueue.Clear(); deferred.Clear(); deferDepth = 0;
@@ -195,8 +204,7 @@ namespace UnityEngine
 
 		public static void LoadScene(int index)
 		{
-			foreach (var go in Live().ToList())
-				if (!go.destroyed && go.transform.parent is null && !go.dontDestroy) DestroyNow(go);
+			Unload(Live().Where(go => !go.destroyed && go.transform.parent is null && !go.dontDestroy).ToList());
 			all.RemoveAll(g => g.destroyed);
 			activeScene = index;
 			BeginDefer();
