@@ -13,8 +13,8 @@ public class ASS : Singleton<ASS>
 {
 	static readonly JsonSerializerOptions json = new JsonSerializerOptions { IncludeFields = true, IgnoreReadOnlyProperties = true };
 
-	// PlayerPrefs reach the disk on quit; a game save or the app going to the background writes
-	// them too. The title screen has no SaveManager.
+	// PlayerPrefs reach the disk on quit; a game save writes them too, and the app going to the
+	// background runs the game's save. The title screen has no SaveManager.
 	void Start()
 	{
 		SaveManager saves = FindObjectOfType<SaveManager>();
@@ -23,7 +23,10 @@ public class ASS : Singleton<ASS>
 
 	void OnApplicationPause(bool paused)
 	{
-		if (paused) PlayerPrefs.Save();
+		if (!paused) return;
+		SaveManager saves = FindObjectOfType<SaveManager>();
+		if (saves != null) saves.Save();
+		else PlayerPrefs.Save();
 	}
 
 	public int GetInt(string key, int def = 0) { return PlayerPrefs.GetInt(key, def); }

@@ -49,6 +49,19 @@ public class MarketTests : GameTest
 		NoErrors();
 	}
 
+	// The menu holds time still, so WL's delayed save waits; quitting from the menu saves it all the same.
+	[Fact]
+	public void PurchaseInTheMenuIsKeptWhenTheAppQuitsFromTheMenu()
+	{
+		StartWith(3, 0, 40);
+		OpenMarket("SKILLS");
+		Type("tap BUY", "quit");
+		Restart();
+		Assert.Equal(35, WL.Instance.Ice);
+		Assert.Equal(1, Skillz.Instance.GetSkillLevel(Skillz.SkillType.Speed));
+		NoErrors();
+	}
+
 	[Fact]
 	public void GunIsBoughtWithIceAndItsAmmoWithCash()
 	{

@@ -250,7 +250,8 @@ namespace UnityEngine
 			{
 				switch (parts[0].ToLowerInvariant())
 				{
-					case "quit": return false;
+					// as a phone ends an app: it goes to the background first, then quits
+					case "quit": Pause(true); Application.Quit(); return false;
 					case "screen": output.WriteLine(ScreenText()); return true;
 					case "pause": Pause(true); return true;
 					case "resume": Pause(false); return true;
