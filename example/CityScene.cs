@@ -48,9 +48,10 @@ public static partial class Scenes
 		aiPool.AddComponent<AIPool>().aiPool = rigs;
 
 		// Pedestrians are the customers' prefabs on the customers' SpawnerManager; these street corners
-		// (off screen, about 32 m from the start) let them walk where the game begins.
+		// (off screen, about 32 m and 56 m from the start) let them walk where the game begins. A corner
+		// spawns between half the tier's npcDistance and npcDistance - 10: 32 m suits tier 0, 56 m tiers 1 and 2.
 		SpawnerManager pedestrians = Object.FindObjectOfType<CustomerManager>().spawner;
-		foreach (float x in new[] { 30f, -30f })
+		foreach (float x in new[] { 30f, -30f, 55f, -55f })
 		{
 			var corner = Obj("StreetCorner", pedestrians.transform);
 			corner.transform.position = new Vector3(x, 0, -10);

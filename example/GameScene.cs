@@ -21,6 +21,8 @@ public static partial class Scenes
 		MainCamera();
 		player = Player(new Vector3(0, 0, 0));
 		GameUI(canvas);
+		// before the parts that create spawners: on the first launch its Start switches their root off before theirs runs
+		introHelper = Obj("IntroHelper").AddComponent<IntroHelper>();
 		BuildSettings();
 		BuildMarket();
 		BuildCustomers();

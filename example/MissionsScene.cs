@@ -6,6 +6,8 @@ using PixelCrushers.DialogueSystem;
 // opening cutscene of the first launch.
 public static partial class Scenes
 {
+	static IntroHelper introHelper;
+
 	static partial void BuildMissions()
 	{
 		managers.GetComponent<MissionManager>().levelList.Add(Level1());
@@ -99,7 +101,7 @@ public static partial class Scenes
 	static void OpeningCutscene()
 	{
 		var camMan = Object.FindObjectOfType<BelriDor.CameraManager>();
-		var helper = Obj("IntroHelper").AddComponent<IntroHelper>();
+		var helper = introHelper;
 		helper.npcManager = cityNPCs;
 		helper.carManager = cityCars;
 		helper.camMan = camMan;

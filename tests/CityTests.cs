@@ -23,6 +23,7 @@ public class CityTests : GameTest
 	[Fact]
 	public void PedestriansSpawnNearThePlayerUpToTheCapAndGoBackWhenFar()
 	{
+		PlayerPrefs.SetInt("Setting_Quality", 1);	// the tier a first launch picks
 		Load();
 		Host.Run(0.5f);
 		var pedestrians = CustomerManager.Instance.spawner;
@@ -30,13 +31,14 @@ public class CityTests : GameTest
 		pedestrians.QualityChanged();
 		Host.Run(15);
 		QualitySetting tier = QualityManager.Instance.CurrentQuality;
+		Assert.Equal(1, tier.qualityLevel);
 		var walkers = Live(pedestrians.npcPool);
 		Assert.Equal(3, walkers.Length);
 		Assert.All(walkers, w => Assert.InRange(Far(w), tier.npcDistance / 2, tier.npcDistance));
 
 		Type("move Stoner 0 0 600", "wait 2");
 		Assert.Empty(Live(pedestrians.npcPool));
-		Assert.Equal(3, Instances(pedestrians.npcPool).Length);
+		Assert.Subset(Instances(pedestrians.npcPool).ToHashSet(), walkers.ToHashSet());	// kept for reuse
 
 		// Back at the start the spawners come on again.
 		Type("move Stoner 0 0 0", "wait 3");

@@ -113,6 +113,11 @@ public class MissionsTests : GameTest
 		Assert.True(Object.FindObjectOfType<CarManager>().enabled);
 		Assert.True(Object.FindObjectOfType<BelriDor.CameraManager>().enabled);
 		Assert.Contains("$0", Host.ScreenText());
+		// The city's spawners start as the cutscene switches their root back on.
+		Host.Run(30);
+		var pedestrians = CustomerManager.Instance.spawner;
+		Assert.True(pedestrians.npcPool.Count >= Mathf.Min(pedestrians.maxActiveNPC, QualityManager.Instance.CurrentQuality.npcMaxCount));
+		Assert.Equal(4, PathologicalGames.PoolManager.Pools["CholloSpawner"].Count);
 		NoErrors();
 
 		Host.Reset();
