@@ -34,9 +34,17 @@ public static partial class Scenes
 		pickups.healthBig = PickupPrefab("HealthBigPickup", PickupObject.Type.Health);
 		pickups.weapon = PickupPrefab("WeaponPickup", PickupObject.Type.Weapon);
 		pickups.ammo = PickupPrefab("AmmoPickup", PickupObject.Type.Ammo);
-		// Placed in the world: a cash stash near the start and a level-up.
-		Place(pickups.cash, "CashStash", new Vector3(6, 0, 6)).amount = 100;
-		Place(PickupPrefab("LevelUpPickup", PickupObject.Type.LevelUp), "LevelUp", new Vector3(-60, 0, -20)).amount = 1;
+		// Placed in the world: a cash stash near the start, a row of the other kinds beside it (the
+		// weapon and its ammo are the market's pistol) and a level-up.
+		var pistol = System.Array.Find(managers.GetComponent<WeaponInventory>().weaponInventory, w => w.name == "Pistol").weaponPrefab.GetComponent<Weapon>();
+		Place(pickups.cash, "CashStash", new Vector3(6, 0, 6), 100);
+		Place(pickups.weed, "WeedStash", new Vector3(9, 0, 6), 5);
+		Place(pickups.ice, "IceStash", new Vector3(12, 0, 6), 10);
+		Place(pickups.healthSmall, "HealthSmall", new Vector3(15, 0, 6), 25);
+		Place(pickups.healthBig, "HealthBig", new Vector3(18, 0, 6), 75);
+		Place(pickups.weapon, "GunPickup", new Vector3(21, 0, 6), 12, pistol);
+		Place(pickups.ammo, "AmmoPickup", new Vector3(24, 0, 6), 24, pistol);
+		Place(PickupPrefab("LevelUpPickup", PickupObject.Type.LevelUp), "LevelUp", new Vector3(-60, 0, -20), 1);
 
 		var drugs = Obj("SpeedWeed", managers.transform);
 		var speedWeed = drugs.AddComponent<DrugItem>();
@@ -106,10 +114,11 @@ public static partial class Scenes
 		return pickup;
 	}
 
-	static PickupObject Place(PickupObject prefab, string name, Vector3 at)
+	static void Place(PickupObject prefab, string name, Vector3 at, int amount, Weapon weapon = null)
 	{
 		var pickup = Object.Instantiate(prefab, at, Quaternion.identity);
 		pickup.name = name;
-		return pickup;
+		pickup.amount = amount;
+		pickup.weapon = weapon;
 	}
 }

@@ -129,7 +129,7 @@ public static partial class Scenes
 		go.AddComponent<Colorful.BleachBypass>();
 		go.AddComponent<Colorful.ComicBook>();
 		go.AddComponent<Colorful.ChannelMixer>();
-		go.AddComponent<Colorful.WaveDistortion>();
+		go.AddComponent<Colorful.WaveDistortion>().enabled = false;	// on only while Speed weed works (SpeedWeedDrug)
 		var fx = go.AddComponent<FXManager>();
 		fx.fxVintage = go.GetComponent<Colorful.VintageFast>();
 		fx.fxLens = go.GetComponent<Colorful.LensDistortionBlur>();

@@ -87,7 +87,9 @@ public class WeedSpawner : dalreno.Singleton<WeedSpawner>
         BoxCollider area = spawnAreas[Random.Range(0, count)];
 
         float randX = Random.value;
+        float randZ = Random.value;
         Vector3 p = Vector3.Lerp(area.center - area.extents, area.center + area.extents, randX);
+        p.z = Mathf.Lerp(area.center.z - area.extents.z, area.center.z + area.extents.z, randZ);
         Vector3 worldP = area.transform.TransformPoint(p);
         // Height is forced to world y = 0 whatever the area's height.
         worldP.y = 0;

@@ -88,6 +88,9 @@ public class DealersTests : GameTest
 		WL.Instance.Level = 2;
 		Host.Run(1);
 		var saved = Assert.Single(ASS.Instance.GetList<WeedInfo>("MJ_", null));
+		// Anywhere on the field (20 x 20 about -30, -30), not only on its diagonal.
+		Assert.NotEqual(saved.position.x, saved.position.z);
+		Assert.InRange(saved.position.z, -40, -20);
 
 		// The saved plant comes back after a restart.
 		Restart();
@@ -113,32 +116,25 @@ public class DealersTests : GameTest
 	{
 		StartGame();
 		var npc = Manager.Instance.stoner.PlayerNPC;
-		var gunItem = WeaponInventory.Instance.weaponInventory.First(w => !w.weaponPrefab.GetComponent<Weapon>().melee);
-		var gun = (WeaponGunBase)gunItem.weapon;
-		var pickups = PickupManager.Instance;
-		void Take(PickupObject.Type type, int amount, Weapon weapon = null)
-		{
-			if (weapon == null) pickups.Spawn(Player.position, type, amount);
-			else pickups.Spawn(Player.position, type, weapon, amount);
-			Host.Run(0.2f);
-		}
+		var pistol = WeaponInventory.Instance.weaponInventory.First(w => w.title == "PISTOL");
+		var gun = (WeaponGunBase)pistol.weapon;
+		// The placed row at z = 6: cash, weed, ice, small health, big health, the pistol, its ammo.
+		void Take(int x) => Type("move Stoner " + x + " 0 6", "wait 0.2");
 
-		Take(PickupObject.Type.Cash, 40);
-		Assert.Equal(40, WL.Instance.Cash);
-		Assert.Equal(40, DialogueLua.GetVariable("CashMade").AsInt);
-		Take(PickupObject.Type.Weed, 5);
+		npc.Health = 60;
+		foreach (int x in new[] { 6, 9, 12, 15 }) Take(x);
+		Assert.Equal(100, WL.Instance.Cash);
+		Assert.Equal(100, DialogueLua.GetVariable("CashMade").AsInt);
 		Assert.Equal(5, WL.Instance.Weed);
-		Take(PickupObject.Type.Ice, 3);
-		Assert.Equal(3, WL.Instance.Ice);
-		npc.Health = 40;
-		Take(PickupObject.Type.Health, 30);
-		Assert.Equal(70, npc.Health);
-
-		Take(PickupObject.Type.Weapon, 0, gunItem.weaponPrefab.GetComponent<Weapon>());
-		Assert.Equal(1, gunItem.owned);
+		Assert.Equal(10, WL.Instance.Ice);
+		Assert.Equal(85, npc.Health);
+		Take(18);
+		Assert.Equal(100, npc.Health);
+		Take(21);
+		Assert.Equal(1, pistol.owned);
 		Assert.Equal(gun.magazineCapacity, gun.remainingBullets);
-		Take(PickupObject.Type.Ammo, 7, gunItem.weaponPrefab.GetComponent<Weapon>());
-		Assert.Equal(gun.magazineCapacity + 7, gun.remainingBullets);
+		Take(24);
+		Assert.Equal(gun.magazineCapacity + 24, gun.remainingBullets);
 
 		Type("move Stoner -60 0 -20", "wait 0.2");
 		Assert.Equal(1, WL.Instance.Level);
@@ -146,8 +142,9 @@ public class DealersTests : GameTest
 
 		// A dead player takes nothing.
 		npc.Health = -1;
-		Take(PickupObject.Type.Cash, 40);
-		Assert.Equal(40, WL.Instance.Cash);
+		PickupManager.Instance.Spawn(Player.position, PickupObject.Type.Cash, 40);
+		Host.Run(0.2f);
+		Assert.Equal(100, WL.Instance.Cash);
 		Assert.NotNull(Object.FindObjectOfType<PickupObject>());
 		NoErrors();
 	}
@@ -157,6 +154,7 @@ public class DealersTests : GameTest
 	{
 		StartGame();
 		var character = Manager.Instance.stoner.m_Character;
+		Assert.False(FXManager.Instance.fxWave.enabled);
 		Use(Dealer("Ray"));
 		Type("tap Response2");
 		Assert.Equal(1.5f, character.m_DrugSpeed);
