@@ -191,6 +191,7 @@ public static partial class Scenes
 		Btn("RESUME", pause.transform, "RESUME", ui.ResumeGame, 100);
 		var store = Obj("StorePage", main.transform);
 		Label("StoreTitle", store.transform, "STORE", 300);
+		Btn("BACK", store.transform, "BACK", () => main.ShowPage(0), -300);	// the store is a billing service, not rebuilt
 		main.pages = new[] { pause, Obj("MarketPage", main.transform), store, Obj("ATMPage", main.transform),
 			Obj("SettingsPage", main.transform), Obj("GuidePage", main.transform) };
 		main.gameObject.SetActive(false);

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.EventSystems;
 using PixelCrushers.DialogueSystem;
 
 // Menus, popups, thoughts, guide, map, screen effects, social links: the pause page's buttons, the guide,
@@ -50,7 +51,11 @@ public static partial class Scenes
 		var mapCam = Obj("MapCamera", null, 100);
 		Add<Camera>(mapCam).targetTexture = new RenderTexture(256, 256, 16);
 		Add<EnableDisable>(mapCam);
-		Add<DragListener>(ui.mapHelper.fullMapCanvas.gameObject).cam = mapCam.transform;
+		var drag = Add<DragListener>(ui.mapHelper.fullMapCanvas.gameObject);
+		drag.cam = mapCam.transform;
+		var onDrag = new EventTrigger.Entry { eventID = EventTriggerType.Drag };
+		onDrag.callback.AddPersistentListener(drag, "OnDrag");
+		Add<EventTrigger>(drag.gameObject).triggers.Add(onDrag);
 
 		// Water: the ocean flags the swimmer, the camera under the surface tints the screen.
 		var water = Obj("WaterLevel");

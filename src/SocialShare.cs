@@ -101,7 +101,7 @@ public class SocialShare : MonoBehaviour
             intentClass.GetStatic<string>("EXTRA_SUBJECT"),
             "Check this game out!"
         );
-        intentObject.Call<AndroidJavaObject>("setType", "image/jpeg");
+        intentObject.Call<AndroidJavaObject>("setType", "image/png");
 
         AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");

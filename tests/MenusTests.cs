@@ -1,3 +1,4 @@
+using System.IO;
 using DarkTonic.MasterAudio;
 using UnityEngine;
 using Xunit;
@@ -102,6 +103,37 @@ public class MenusTests : GameTest
 		Type("move Stoner 38 0 38");
 		Host.Run(0.2f);
 		Assert.DoesNotContain("Discovered", Host.ScreenText());
+		NoErrors();
+	}
+
+	[Fact]
+	public void ArcadeOpensTheStoreLinkShareSendsThePhotoStoreGoesBackMapDrags()
+	{
+		StartGame();
+		var stdout = System.Console.Out;
+		var printed = new StringWriter();
+		System.Console.SetOut(printed);
+		try
+		{
+			Type("move Stoner -20 0 -30");
+			Host.Run(1);
+			Type("tap USE", "tap PLAY");	// the phone lacks the sister app: its store page opens
+			Assert.Contains("OpenURL: market://details?id=com.example.weedfarm", printed.ToString());
+			Type("tap PHOTO", "tap SHARE");
+			Host.Run(0.5f);
+		}
+		finally { System.Console.SetOut(stdout); }
+		Assert.Contains("Uri.parse(file://" + Path.Combine(Application.persistentDataPath, "WeedLifeScreen.png") + ")", printed.ToString());
+		Assert.Contains("setType(image/png)", printed.ToString());
+
+		Type("key Escape");
+		Host.Step();
+		Type("tap STORE");
+		Assert.DoesNotContain("PAUSED", Host.ScreenText());
+		Type("tap BACK");
+		Assert.Contains("PAUSED", Host.ScreenText());
+		Type("drag FullMap 120 340");
+		Assert.Equal(new Vector3(120, 340, 0), GameObject.Find("MapCamera").transform.position);
 		NoErrors();
 	}
 }

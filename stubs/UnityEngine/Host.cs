@@ -284,6 +284,8 @@ namespace UnityEngine
 							string name = string.Join(" ", parts.Skip(1).Take(parts.Length - (drag ? 3 : 1)));
 							var go = Live().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 							if (go == null) output.WriteLine("no active control named " + name);
+							else if (drag && go.GetComponent<EventSystems.EventTrigger>() is EventSystems.EventTrigger trigger)
+							{ Input.mousePosition = new Vector3(x, y, 0); trigger.OnDrag(null); }	// a dragged UI object: the pointer at screen pixel (X, Y)
 							else if (drag) go.SendMessage("Move", new Vector2(x, y), SendMessageOptions.DontRequireReceiver);
 							else if (parts[0].ToLowerInvariant() == "press") go.SendMessage("Press", 1f, SendMessageOptions.DontRequireReceiver);
 							else go.SendMessage("Release", SendMessageOptions.DontRequireReceiver);

@@ -104,7 +104,7 @@ namespace UnityEngine
 			}
 		}
 		public static bool isPlaying => true;
-		public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+		public static RuntimePlatform platform => RuntimePlatform.Android;
 		public static int targetFrameRate { get; set; } = -1;
 		public static void Quit()
 		{
@@ -296,10 +296,14 @@ namespace UnityEngine
 		protected readonly string className;
 		public AndroidJavaObject(string className, params object[] args) { this.className = className; Record("new " + className, args); }
 		protected AndroidJavaObject(string className, bool record) { this.className = className; }
-		static void Record(string what, object[] args) => Calls.Add(what + "(" + string.Join(", ", args ?? new object[0]) + ")");
-		static T Result<T>(string what) => typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(what, true) : default;
+		// each call is recorded and printed, as OpenURL prints
+		static void Record(string what, object[] args) { Calls.Add(what + "(" + string.Join(", ", args ?? new object[0]) + ")"); Console.Out.WriteLine("Android: " + Calls[^1]); }
+		// an object answers with a new one named by the call; a static string field answers with its name
+		static T Result<T>(string what) => typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(what, true) : typeof(T) == typeof(string) ? (T)(object)what : default;
+		public override string ToString() => className;
 		public void Call(string method, params object[] args) => Record(className + "." + method, args);
-		public T Call<T>(string method, params object[] args) { Record(className + "." + method, args); return Result<T>(className + "." + method); }
+		// a phone without the package: no launch intent for it
+		public T Call<T>(string method, params object[] args) { Record(className + "." + method, args); return method == "getLaunchIntentForPackage" ? default : Result<T>(className + "." + method); }
 		public T CallStatic<T>(string method, params object[] args) { Record(className + "." + method, args); return Result<T>(className + "." + method); }
 		public T GetStatic<T>(string field) { Calls.Add(className + "." + field); return Result<T>(className + "." + field); }
 		public void Dispose() { }

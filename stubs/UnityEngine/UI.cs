@@ -78,6 +78,21 @@ namespace UnityEngine.EventSystems
 	{
 		public virtual bool IsActive() => isActiveAndEnabled;
 	}
+
+	public enum EventTriggerType { Drag }
+	public class BaseEventData { }
+
+	// The inspector's event entries on a UI object; the host's `drag` calls OnDrag.
+	public class EventTrigger : MonoBehaviour
+	{
+		[Serializable] public class TriggerEvent : UnityEvent<BaseEventData> { }
+		[Serializable] public class Entry { public EventTriggerType eventID; public TriggerEvent callback = new TriggerEvent(); }
+		public List<Entry> triggers = new List<Entry>();
+		public virtual void OnDrag(BaseEventData eventData)
+		{
+			foreach (var entry in triggers) if (entry.eventID == EventTriggerType.Drag) entry.callback.Invoke(eventData);
+		}
+	}
 }
 
 namespace UnityEngine
