@@ -9,6 +9,7 @@ public static partial class Scenes
 	static partial void BuildMissions()
 	{
 		managers.GetComponent<MissionManager>().levelList.Add(Level1());
+		managers.GetComponent<MissionManager>().levelList.Add(Level2());
 		OpeningCutscene();
 	}
 
@@ -58,6 +59,101 @@ public static partial class Scenes
 		found.type = ShowDialogue.Type.Dialogue;
 		found.actor = player;
 		found.message = "Mission1/Stash";
+
+		mission.gameObject.SetActive(false);
+		return level;
+	}
+
+	// Level 2: Smokey, whose talk starts "Mission2": the Crips jumped his runner Lil D at the car wash;
+	// get Lil D to the safe house, then come back to Smokey (success).
+	static LevelInfo Level2()
+	{
+		var level = Host.CreatePrefab("Level2").AddComponent<LevelInfo>();
+		level.level = 2;
+		var smokey = Boss(level.transform, "Smokey", new Vector3(-20, 0, 20), "Boss/Smokey");
+		var carWash = new Vector3(-40, 0, 40);
+		var washers = Obj("Washers", level.transform);
+		washers.transform.position = carWash + new Vector3(-5, 0, -3);
+		Obj("PoliceTape", level.transform).transform.position = carWash + new Vector3(0, 0, -8);
+
+		var mission = Obj("Mission2", level.transform).AddComponent<Mission>();
+		mission.resetVariables = true;
+		mission.setLevelNumber = 2;
+		mission.missionMusic = "Mission2";
+		level.missions = new[] { mission };
+
+		// As it starts: the car wash crew are gone, the police tape left there is removed and the
+		// Crips' crates stand in the yard.
+		var fled = mission.gameObject.AddComponent<HandleObjects>();
+		fled.initialize = HandleObjects.Init.OnAwake;
+		fled.type = HandleObjects.Type.Disable;
+		fled.objects = new[] { washers };
+		mission.gameObject.AddComponent<FindDestroy>().destroy = "PoliceTape";
+		var crates = Obj("Crates", mission.transform).AddComponent<InstantiateObject>();
+		crates.transform.position = carWash + new Vector3(5, 0, -3);
+		crates.go = Host.CreatePrefab("Crate");
+		crates.go.AddComponent<BoxCollider>();
+		crates.counts = 3;
+
+		// Lil D bleeds, 1 health a second. Using him moves the mission marker from him to Smokey, shows
+		// the safe house on the map, and his answer sends the safe house the message that puts him there.
+		var lilD = Boss(mission.transform, "Lil D", carWash + new Vector3(0, 0, 4), "Mission2/LilD");
+		lilD.gameObject.AddComponent<InflictDamage>().npc = lilD;
+		var marker = lilD.GetComponent<DMM.DMMapIcon>();
+		marker.icon = Sprite.Create("mission");
+		var mark = lilD.gameObject.AddComponent<SetMapIcon>();
+		mark.initialize = SetMapIcon.Init.OnUse;
+		mark.targetMapIcon = smokey.GetComponent<DMM.DMMapIcon>();
+		var safeHouse = Obj("SafeHouse", mission.transform);
+		safeHouse.transform.position = new Vector3(-24, 0, 24);
+		var swap = lilD.gameObject.AddComponent<SwapMapIcons>();
+		swap.initialize = SwapMapIcons.Init.OnUse;
+		swap.icon1 = marker;
+		swap.icon2 = safeHouse.AddComponent<DMM.DMMapIcon>();
+		swap.icon2.icon = Sprite.Create("safehouse");
+		var move = safeHouse.AddComponent<MoveNPC>();
+		move.initialize = MoveNPC.Init.OnMessage;
+		move.type = MoveNPC.Type.SetPosition;
+		move.npc = lilD;
+		move.targetWaypoint = safeHouse.transform;
+		safeHouse.SetActive(false);
+
+		// The car wash: walking in brings out two Crips; walking out turns them into the mission's gang,
+		// set on the player.
+		var crips = Obj("Crips", mission.transform);
+		var crew = new NPCGangster[2];
+		for (int i = 0; i < crew.Length; i++)
+		{
+			var go = Character(Obj("Crip Thug", crips.transform));
+			go.transform.position = carWash + new Vector3(i * 8 - 4, 0, 6);
+			go.AddComponent<SetupBody>().accessories = new GameObject[0];
+			Obj("AI", go.transform).AddComponent<RAIN.Core.AIRig>();
+			var npc = go.AddComponent<NPCGangster>();
+			npc.aiType = NPC.AIType.GangsterAI;
+			npc.selfInit = true;
+			npc.settings = new NPCSettings { ownGangName = GanglandManager.GangName.CRIP, isMale = true };
+			crew[i] = npc;
+		}
+		crips.SetActive(false);
+		var zone = Obj("CarWash", mission.transform);
+		zone.transform.position = carWash;
+		var box = zone.AddComponent<BoxCollider>();
+		box.isTrigger = true;
+		box.size = new Vector3(16, 4, 16);
+		var show = zone.AddComponent<HandleObjects>();
+		show.initialize = HandleObjects.Init.OnTriggerEnter;
+		show.type = HandleObjects.Type.Enable;
+		show.objects = new[] { crips };
+		var gang = zone.AddComponent<SetGang>();
+		gang.initialize = SetGang.Init.OnTriggerExit;
+		gang.gangName = GanglandManager.GangName.MISSION;
+		gang.npcs = crew;
+		var attack = zone.AddComponent<SetTargetNPC>();
+		attack.initialize = SetTargetNPC.Init.OnTriggerExit;
+		attack.type = NPCGangster.FollowType.Attack;
+		attack.npcs = crew;
+		attack.target = player;
+		attack.followDistance = 2;
 
 		mission.gameObject.SetActive(false);
 		return level;

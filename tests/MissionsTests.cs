@@ -1,3 +1,4 @@
+using System.Linq;
 using PixelCrushers.DialogueSystem;
 using UnityEngine;
 using Xunit;
@@ -95,6 +96,49 @@ public class MissionsTests : GameTest
 		Assert.Contains("Talk to Pothead to repeat \"Find the Stash\"", Host.ScreenText());
 		Assert.Equal(0, WL.Instance.Level);
 		Assert.Contains("took my stash", TalkToPothead());
+		NoErrors();
+	}
+
+	// From a save that finished mission 1: Smokey's "Mission2" runs each trigger helper and raises the level to 2.
+	[Fact]
+	public void SecondMissionsHelpersActAndItsSuccessGrowsWeed()
+	{
+		StartGame();
+		StartAndFindTheStash();
+		TalkToPothead();
+		Type("tap Response1");
+		Restart();
+		Assert.Contains("Crips jumped my runner", Type("move Stoner -20 0 18", "wait 0.5", "tap ActionButton", "screen"));
+		Type("tap Response1", "wait 0.5");
+		Assert.True(QuestLog.IsQuestActive("Mission2"));
+		Assert.Null(GameObject.Find("PoliceTape"));
+		Assert.Null(GameObject.Find("Washers"));
+		Assert.Equal(3, Object.FindObjectsOfType<BoxCollider>().Count(b => b.name == "Crate(Clone)"));
+		var lilD = GameObject.Find("Lil D").GetComponent<NPC>();
+		Host.Run(3);
+		Assert.Equal(97, lilD.Health);
+
+		Assert.Null(GameObject.Find("Crip Thug"));
+		Type("move Stoner -40 0 42", "wait 0.5");
+		var crip = GameObject.Find("Crip Thug").GetComponent<NPCGangster>();
+		Assert.Contains("They got me good", Type("tap ActionButton", "screen"));
+		Type("tap Response1", "wait 0.5");
+		Assert.Equal(new Vector3(-24, 0, 24), lilD.transform.position);
+		Assert.Null(lilD.GetComponent<DMM.DMMapIcon>());
+		Assert.Equal("mission", GameObject.Find("Smokey").GetComponent<DMM.DMMapIcon>().icon.name);
+		Assert.True(GameObject.Find("SafeHouse").GetComponent<DMM.DMMapIcon>().enabled);
+		Assert.Equal(GanglandManager.GangName.CRIP, crip.settings.ownGangName);
+
+		Type("move Stoner -20 0 18", "wait 0.5");
+		Assert.Equal(GanglandManager.GangName.MISSION, crip.settings.ownGangName);
+		Assert.Equal(NPCGangster.FollowType.Attack, crip.type);
+		Assert.Equal(Manager.Instance.stoner.gameObject, crip.followTarget);
+		Type("tap ActionButton", "tap Response1");
+		Assert.Contains("Mission Complete: Get Lil D Out", Host.ScreenText());
+		Assert.Equal(2, WL.Instance.Level);
+		Restart();
+		Host.Run(1);
+		Assert.NotNull(Object.FindObjectOfType<WeedPlant>());
 		NoErrors();
 	}
 
