@@ -36,6 +36,7 @@ public static partial class Scenes
 		cm.spawner = spawner;
 		// Downtown, from level 0. Areas start off: CustomerManager switches them on from the player's level.
 		var downtown = Obj("Downtown");
+		downtown.layer = ZoneLayer;
 		downtown.transform.position = new Vector3(0, 0, -100);
 		var zone = downtown.AddComponent<BoxCollider>();
 		zone.isTrigger = true;
@@ -53,7 +54,7 @@ public static partial class Scenes
 		// The usable prompt: the selector on the player sends OnUse to what it picks through the HUD's action button.
 		var selector = Obj("UsableSelector", player.transform, 1).AddComponent<UsableSelectorHUD>();
 		selector.radius = 3;
-		selector.targetLayers = 1;
+		selector.targetLayers = 1 | 1 << ZoneLayer;	// bodies, and the zones of the car door and the places
 		var prompt = Host.CreatePrefab("UsableUI");
 		prompt.AddComponent<Canvas>();
 		prompt.AddComponent<CanvasGroup>();

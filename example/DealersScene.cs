@@ -50,6 +50,7 @@ public static partial class Scenes
 	static void Dealer(Transform root, string name, Vector3 at, int level, int price, int quantity)
 	{
 		var zone = Obj(name + " Zone", root);
+		zone.layer = ZoneLayer;
 		zone.transform.position = at;
 		var trigger = zone.AddComponent<SphereCollider>();
 		trigger.isTrigger = true;

@@ -102,6 +102,7 @@ public static partial class Scenes
 	static GameObject Place(string name, Vector3 position, string title)
 	{
 		var go = Obj(name);
+		go.layer = ZoneLayer;	// Discoverable's sphere
 		go.transform.position = position;
 		Add<DMM.DMMapIcon>(go).iconName = title;
 		Add<BoxCollider>(go);

@@ -40,6 +40,7 @@ public static partial class Scenes
 		// The stash: 20 g of weed to pick up; it counts as collected and the player says so (the
 		// bark's script moves the quest to its next entry).
 		var stash = Obj("Stash", mission.transform);
+		stash.layer = ZoneLayer;
 		stash.transform.position = warehouse;
 		var zone = stash.AddComponent<BoxCollider>();
 		zone.isTrigger = true;

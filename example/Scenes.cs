@@ -6,11 +6,16 @@ using UnityEngine.Events;
 // title scene (0) and the game scene (1), built out of the game's own classes.
 public static partial class Scenes
 {
+	// The project's layers: trigger zones have one of their own, which the unarmed hit boxes
+	// (UnarmedCollider's layer 25) ignore in the physics settings' collision matrix.
+	const int ZoneLayer = 8, HitBoxLayer = 25;
+
 	public static void Register()
 	{
 		Host.BuildList.Clear();
 		Host.BuildList.Add(Title);
 		Host.BuildList.Add(Game);
+		Physics.IgnoreLayerCollision(HitBoxLayer, ZoneLayer);
 	}
 
 	// ---- scene 0: the title screen ----

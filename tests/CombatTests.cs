@@ -106,6 +106,27 @@ public class CombatTests : GameTest
 		NoErrors();
 	}
 
+	// Inside Downtown and a dealer's zone every swing of the fists and feet (combat above 10 kicks) lands.
+	[Fact]
+	public void PunchesAndKicksLandInsideTriggerZones()
+	{
+		Start();
+		me.settings.combat = 11;
+		foreach (var (x, z) in new[] { (0, -100), (20, 17) })
+		{
+			float health = thug.Health;
+			for (int i = 0; i < 2; i++)
+			{
+				Type($"move Stoner {x} 0 {z}", $"move Thug {x} 0 {z + 0.5f}", "press ATTACK");
+				Host.Run(0.1f);
+				Type("release ATTACK");
+				Host.Run(0.6f);
+			}
+			Assert.Equal(health - 22, thug.Health);
+		}
+		NoErrors();
+	}
+
 	[Fact]
 	public void ThePlayerDiesFallingOrHurtAndRespawnsWhole()
 	{

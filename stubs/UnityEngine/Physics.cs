@@ -254,7 +254,13 @@ namespace UnityEngine
 		static readonly HashSet<(Collider, Collider)> ignored = new HashSet<(Collider, Collider)>();
 		static HashSet<(Collider, Collider)> triggers = new HashSet<(Collider, Collider)>(), contacts = new HashSet<(Collider, Collider)>();
 
+		// the project's layer collision matrix (a project setting: a scene reset keeps it)
+		static readonly bool[,] ignoredLayers = new bool[32, 32];
+
 		internal static void Reset() { ignored.Clear(); triggers.Clear(); contacts.Clear(); }
+
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { ignoredLayers[layer1, layer2] = ignoredLayers[layer2, layer1] = ignore; }
+		public static bool GetIgnoreLayerCollision(int layer1, int layer2) => ignoredLayers[layer1, layer2];
 
 		public static void IgnoreCollision(Collider a, Collider b, bool ignore = true)
 		{
@@ -287,7 +293,7 @@ namespace UnityEngine
 				for (int j = i + 1; j < cols.Count && cols[j].b.min.x <= ba.max.x; j++)
 				{
 					var (b, bb, rb) = cols[j];
-					if (ra is null && rb is null || ra == rb || a.gameObject == b.gameObject || !ba.Intersects(bb) || ignored.Contains((a, b)) || !Geo.Overlap(a, b)) continue;
+					if (ra is null && rb is null || ra == rb || a.gameObject == b.gameObject || !ba.Intersects(bb) || ignored.Contains((a, b)) || GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer) || !Geo.Overlap(a, b)) continue;
 					var key = a.id < b.id ? (a, b) : (b, a);
 					if (a.isTrigger || b.isTrigger) nowT.Add(key);
 					else if (ra != null && !ra.isKinematic || rb != null && !rb.isKinematic) nowC.Add(key);
