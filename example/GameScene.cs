@@ -70,10 +70,6 @@ public static partial class Scenes
 
 		var sky = Obj("Sky").AddComponent<TOD_Sky>();
 		Add<DMM.DMMap>(Obj("Map"));
-		var cameraRig = Obj("CameraRig");
-		Add<BelriDor.Config.UniversalConfig>(cameraRig);
-		Add<BelriDor.Modes.UniversalCameraMode>(cameraRig);
-		Add<BelriDor.CameraManager>(cameraRig);
 		var input = Obj("InputManager");
 		Add<BelriDor.Input.CustomInput>(input);
 		Add<BelriDor.Input.InputManager>(input);
@@ -116,6 +112,9 @@ public static partial class Scenes
 		go.tag = "MainCamera";
 		go.transform.position = new Vector3(0, 3, -6);
 		var cam = go.AddComponent<Camera>();
+		go.AddComponent<BelriDor.Config.UniversalConfig>();	// the camera system moves this camera
+		go.AddComponent<BelriDor.Modes.UniversalCameraMode>();
+		go.AddComponent<BelriDor.CameraManager>();
 		go.AddComponent<FlareLayer>();
 		Object.FindObjectOfType<QualityManager>().flare = go.GetComponent<FlareLayer>();
 		go.AddComponent<Colorful.VintageFast>();

@@ -195,6 +195,7 @@ public class CombatTests : GameTest
 		Type("release GAS");
 		Assert.True(car.transform.position.z > 15);
 		Assert.Equal(me.transform.position, car.transform.position);
+		Assert.InRange(Vector3.Distance(Camera.main.transform.position, car.transform.position), 2.2f, 2.3f);   // 2 m behind, 1 m up
 		Assert.True(thug.anim.GetCurrentAnimatorStateInfo(0).IsTag("Down"));
 		Assert.Equal(40, thug.Health);
 
@@ -205,6 +206,12 @@ public class CombatTests : GameTest
 		Assert.Equal("Distant", camera.GetCurrentMode());
 		Assert.Equal(car.transform.TransformPoint(new Vector3(-2.5f, 0, 0)), me.transform.position);
 		Assert.Contains("ATTACK", Host.ScreenText());
+
+		// The camera follows the player again and takes the Top view's field of view.
+		Type("tap CAMERA");
+		Host.Step();
+		Assert.Equal(40, Camera.main.fieldOfView);
+		Assert.InRange(Vector3.Distance(Camera.main.transform.position, me.transform.position), 2.2f, 2.3f);
 		NoErrors();
 	}
 }
