@@ -106,6 +106,27 @@ public class CombatTests : GameTest
 		NoErrors();
 	}
 
+	// Inside Downtown and a dealer's zone every swing of the fists and feet (combat above 10 kicks) lands.
+	[Fact]
+	public void PunchesAndKicksLandInsideTriggerZones()
+	{
+		Start();
+		me.settings.combat = 11;
+		foreach (var (x, z) in new[] { (0, -100), (20, 17) })
+		{
+			float health = thug.Health;
+			for (int i = 0; i < 2; i++)
+			{
+				Type($"move Stoner {x} 0 {z}", $"move Thug {x} 0 {z + 0.5f}", "press ATTACK");
+				Host.Run(0.1f);
+				Type("release ATTACK");
+				Host.Run(0.6f);
+			}
+			Assert.Equal(health - 22, thug.Health);
+		}
+		NoErrors();
+	}
+
 	[Fact]
 	public void ThePlayerDiesFallingOrHurtAndRespawnsWhole()
 	{
@@ -174,6 +195,7 @@ public class CombatTests : GameTest
 		Type("release GAS");
 		Assert.True(car.transform.position.z > 15);
 		Assert.Equal(me.transform.position, car.transform.position);
+		Assert.InRange(Vector3.Distance(Camera.main.transform.position, car.transform.position), 2.2f, 2.3f);   // 2 m behind, 1 m up
 		Assert.True(thug.anim.GetCurrentAnimatorStateInfo(0).IsTag("Down"));
 		Assert.Equal(40, thug.Health);
 
@@ -184,6 +206,12 @@ public class CombatTests : GameTest
 		Assert.Equal("Distant", camera.GetCurrentMode());
 		Assert.Equal(car.transform.TransformPoint(new Vector3(-2.5f, 0, 0)), me.transform.position);
 		Assert.Contains("ATTACK", Host.ScreenText());
+
+		// The camera follows the player again and takes the Top view's field of view.
+		Type("tap CAMERA");
+		Host.Step();
+		Assert.Equal(40, Camera.main.fieldOfView);
+		Assert.InRange(Vector3.Distance(Camera.main.transform.position, me.transform.position), 2.2f, 2.3f);
 		NoErrors();
 	}
 }
