@@ -240,6 +240,11 @@ public static partial class Scenes
 		var intro = Obj("Intro", game, 300).AddComponent<IntroUI>();
 		intro.cg = intro.gameObject.AddComponent<CanvasGroup>();
 		intro.title = Label("IntroTitle", intro.transform, "");
+		// the camera system rests while the intro flies the camera
+		var camMan = Object.FindObjectOfType<BelriDor.CameraManager>();
+		var rest = intro.gameObject.AddComponent<SetComponentEnabledOnDialogueEvent>();
+		rest.onStart = new[] { new SetComponentEnabledOnDialogueEvent.SetComponentEnabledAction { target = camMan, state = false } };
+		rest.onEnd = new[] { new SetComponentEnabledOnDialogueEvent.SetComponentEnabledAction { target = camMan, state = true } };
 		intro.gameObject.SetActive(false);
 		ui.introUI = intro;
 

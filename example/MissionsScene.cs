@@ -139,6 +139,7 @@ public static partial class Scenes
 		}
 		crips.SetActive(false);
 		var zone = Obj("CarWash", mission.transform);
+		zone.layer = ZoneLayer;
 		zone.transform.position = carWash;
 		var box = zone.AddComponent<BoxCollider>();
 		box.isTrigger = true;
@@ -193,7 +194,7 @@ public static partial class Scenes
 	}
 
 	// The opening cutscene: on the first launch IntroHelper turns off traffic, pedestrians and the
-	// camera rig and starts IntroSequence. Path 0 plays on start; each path's last event starts the
+	// camera manager and starts IntroSequence. Path 0 plays on start; each path's last event starts the
 	// next part, and the last path wakes the player up, fades the music and shows the logo.
 	static void OpeningCutscene()
 	{

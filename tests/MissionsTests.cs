@@ -29,7 +29,9 @@ public class MissionsTests : GameTest
 		Assert.True(QuestLog.IsQuestActive("Mission1"));
 		Host.Run(1);
 		Assert.Contains("FIND THE STASH", Host.ScreenText());
+		Assert.InRange(Camera.main.transform.position.y, 8, 25);	// flying over the warehouse
 		Host.Run(6);
+		Assert.True(BelriDor.CameraManager.Instance.enabled);
 		string screen = Host.ScreenText();
 		Assert.DoesNotContain("FIND THE STASH", screen);
 		Assert.Contains("Find the Stash", screen);

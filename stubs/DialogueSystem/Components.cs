@@ -31,6 +31,21 @@ namespace PixelCrushers.DialogueSystem
 		public void OnUse(Transform user) => DialogueManager.StartConversation(conversation, actor ? actor : user, transform);
 	}
 
+	// Switches components on or off as its dialogue event starts and ends; a caller may fire it by hand
+	// (TryStartActions / TryEndActions with the actor).
+	public class SetComponentEnabledOnDialogueEvent : MonoBehaviour
+	{
+		[System.Serializable]
+		public class SetComponentEnabledAction { public Behaviour target; public bool state; }
+
+		public SetComponentEnabledAction[] onStart = new SetComponentEnabledAction[0];
+		public SetComponentEnabledAction[] onEnd = new SetComponentEnabledAction[0];
+
+		public void TryStartActions(Transform actor) => Apply(onStart);
+		public void TryEndActions(Transform actor) => Apply(onEnd);
+		static void Apply(SetComponentEnabledAction[] actions) { foreach (var a in actions) if (a.target) a.target.enabled = a.state; }
+	}
+
 	public static class Tools
 	{
 		// On the object, else its children, else its parents.
