@@ -122,10 +122,7 @@ public static partial class Scenes
 		car.AddComponent<AwesomeController>();
 		car.AddComponent<DMM.DMMapIcon>().iconName = "car";
 		var door = Obj("Door", car.transform, 0.75f, -1.2f);   // the driver's side, where StonerController lets the player out
-		door.layer = ZoneLayer;
-		var doorZone = door.AddComponent<BoxCollider>();
-		doorZone.isTrigger = true;
-		doorZone.size = new Vector3(0.4f, 1.5f, 1.5f);
+		TriggerBox(door, new Vector3(0.4f, 1.5f, 1.5f));
 		door.AddComponent<OverrideActorName>().overrideName = "CAR";
 		var usable = door.AddComponent<Usable>();
 		usable.type = Usable.Type.Car;

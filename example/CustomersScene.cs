@@ -36,11 +36,8 @@ public static partial class Scenes
 		cm.spawner = spawner;
 		// Downtown, from level 0. Areas start off: CustomerManager switches them on from the player's level.
 		var downtown = Obj("Downtown");
-		downtown.layer = ZoneLayer;
 		downtown.transform.position = new Vector3(0, 0, -100);
-		var zone = downtown.AddComponent<BoxCollider>();
-		zone.isTrigger = true;
-		zone.size = new Vector3(100, 20, 100);
+		var zone = TriggerBox(downtown, new Vector3(100, 20, 100));
 		downtown.AddComponent<DMM.DMMapIcon>().iconName = "Downtown";
 		var area = downtown.AddComponent<CustomerArea>();
 		area.zoneCollider = zone;

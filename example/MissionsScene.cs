@@ -43,11 +43,8 @@ public static partial class Scenes
 		// The stash: 20 g of weed to pick up; it counts as collected and the player says so (the
 		// bark's script moves the quest to its next entry).
 		var stash = Obj("Stash", mission.transform);
-		stash.layer = ZoneLayer;
 		stash.transform.position = warehouse;
-		var zone = stash.AddComponent<BoxCollider>();
-		zone.isTrigger = true;
-		zone.size = new Vector3(4, 2, 4);
+		TriggerBox(stash, new Vector3(4, 2, 4));
 		stash.AddComponent<DMM.DMMapIcon>().icon = Sprite.Create("mission");
 		var weed = stash.AddComponent<PickupObject>();
 		weed.type = PickupObject.Type.Weed;
@@ -139,11 +136,8 @@ public static partial class Scenes
 		}
 		crips.SetActive(false);
 		var zone = Obj("CarWash", mission.transform);
-		zone.layer = ZoneLayer;
 		zone.transform.position = carWash;
-		var box = zone.AddComponent<BoxCollider>();
-		box.isTrigger = true;
-		box.size = new Vector3(16, 4, 16);
+		TriggerBox(zone, new Vector3(16, 4, 16));
 		var show = zone.AddComponent<HandleObjects>();
 		show.initialize = HandleObjects.Init.OnTriggerEnter;
 		show.type = HandleObjects.Type.Enable;

@@ -36,6 +36,16 @@ public static partial class Scenes
 		};
 	}
 
+	// A trigger zone's box, on the zone layer.
+	static BoxCollider TriggerBox(GameObject go, Vector3 size)
+	{
+		go.layer = ZoneLayer;
+		var box = go.AddComponent<BoxCollider>();
+		box.isTrigger = true;
+		box.size = size;
+		return box;
+	}
+
 	// A character's body as its prefab holds it: animator, rigidbody, capsule and bones.
 	public static GameObject Character(GameObject go, float height = 1.8f, float radius = 0.4f, bool kinematic = true)
 	{
