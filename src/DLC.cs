@@ -31,11 +31,16 @@ public class DLC : MonoBehaviour {
         www = WWW.LoadFromCacheOrDownload(BundleURL, version);
         yield return www;
         if (www.error != null) {
-            throw new System.Exception("WWW download had an error:" + www.error);
+            string error = www.error;
+            www.Dispose();
+            throw new System.Exception("WWW download had an error:" + error);
         }
 
         bundle = www.assetBundle;
         www.Dispose();
+        if (onDownloaded != null) {
+            onDownloaded();
+        }
     }
 
     IEnumerator GetAssetRoutine(object[] param) {

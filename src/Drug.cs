@@ -10,14 +10,15 @@ public class Drug : MonoBehaviour
     private bool fxActive;
 
     /// <summary>
-    /// FX start only once. Later doses only restart the timer, and with timeRemaining at 0 no timer
-    /// runs.
+    /// FX start only once. Each dose sets the time to wearOffTime × quantity and restarts the
+    /// timer; with wearOffTime at 0 no timer runs.
     /// </summary>
     public virtual void TakeDrug(int quantity)
     {
         if (!fxActive)
             StartFX();
 
+        timeRemaining = wearOffTime * quantity;
         if (timeRemaining > 0)
             StartTimer();
     }

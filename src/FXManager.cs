@@ -80,7 +80,7 @@ public class FXManager : Singleton<FXManager> {
 
 	private void SetPermanentFX(QualitySetting quality){
 		if(quality.qualityLevel > 0){
-			fxVintage.enabled = false;
+			fxVintage.enabled = true;
 		}
 		else{
 			fxVintage.enabled = false;

@@ -32,7 +32,7 @@ public class MarketItem : MonoBehaviour
         // The anchor is cleared only when it lacks this preview, so reselecting keeps the model.
         // DestroyImmediate makes FindChild in Setup3DPreview miss the removed children in this
         // same frame.
-        if (market.anchor.FindChild(previewPrefab.name) == null)
+        if (previewPrefab == null || market.anchor.FindChild(previewPrefab.name) == null)
         {
             foreach (Transform child in market.anchor)
             {

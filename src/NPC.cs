@@ -170,6 +170,8 @@ public class NPC : MonoBehaviour
     {
         if (aiRig == null)
         {
+            SetDead(false);
+            SetAttacker(null);
             return;
         }
         // Clears memory left from a previous life.
@@ -192,7 +194,6 @@ public class NPC : MonoBehaviour
             aiRig.AI.WorkingMemory.SetItem<float>("aim", (weapon.targetSpeed * 30f) * settings.aim);
             aiRig.AI.WorkingMemory.SetItem<float>("range", weapon.optimalRange - 1f);
         }
-        // Without an AI rig these resets never run, so the dead flag and attacker are kept.
         aiRig.AI.WorkingMemory.SetItem<bool>("Reset", true);
         SetDead(false);
         SetAttacker(null);
@@ -233,6 +234,7 @@ public class NPC : MonoBehaviour
             aiRig.AI.IsActive = false;
             aiRig.transform.parent = Singleton<AIPool>.Instance.aiPool.transform;
             Singleton<AIPool>.Instance.aiPool.Despawn(aiRig.transform);
+            aiRig = null;
         }
     }
 
@@ -307,6 +309,8 @@ public class NPC : MonoBehaviour
 
     IEnumerator KnockDownTimeout()
     {
+        // The animator takes the KnockDown trigger on its next update.
+        yield return null;
         while (anim.GetCurrentAnimatorStateInfo(0).IsTag("Down"))
         {
             yield return new WaitForSeconds(0.1f);
@@ -454,7 +458,10 @@ public class NPC : MonoBehaviour
         aiRig.AI.WorkingMemory.RemoveItem("pointOfInterest");
         // Speed stays at 1 until ResetAIMemory or a flee timeout restores settings.speed.
         aiRig.AI.WorkingMemory.SetItem<float>("moveSpeed", 1f);
-        aiRig.AI.WorkingMemory.SetItem<GameObject>("attacker", attacker.gameObject);
+        if (attacker != null)
+        {
+            aiRig.AI.WorkingMemory.SetItem<GameObject>("attacker", attacker.gameObject);
+        }
     }
 
     public bool AmIDead()

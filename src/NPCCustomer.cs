@@ -46,7 +46,7 @@ public class NPCCustomer : NPC
             }
             else
             {
-                usable.SetName(customer.info.npcName, false);
+                usable.SetName(customer.info != null ? customer.info.npcName : null, false);
             }
         }
         base.Init(position);

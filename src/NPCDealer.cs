@@ -31,7 +31,7 @@ public class NPCDealer : NPC
         // Each hit adds 0.1 hate and delays cooling again.
         hate += 0.1f;
         coolDownTimer = coolDownStartTime;
-        if (hate > 0)
+        if (hate > 0 && attacker != null)
         {
             aiRig.AI.WorkingMemory.SetItem<GameObject>("personOfInterest", attacker.gameObject);
         }

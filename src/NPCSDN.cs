@@ -93,6 +93,7 @@ public class NPCSDN : MonoBehaviour {
         case Type.Simulate:
             // Without initOnStart, Simulate waits for an explicit InitSim call.
             if (initOnStart) {
+                aiRig = gameObject.GetComponentInChildren<AIRig>();
                 InitSim(transform.position, aiRig.AI.WorkingMemory.GetItem<string>("waypointNetwork"));
             } else {
                 // wait for init

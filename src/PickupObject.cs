@@ -27,6 +27,8 @@ public class PickupObject : MonoBehaviour {
     void Start()
     {
         if (type == Type.Weapon) {
+            // A dropped pickup got its model from Init already.
+            if (GetComponentInChildren<Weapon>() != null) return;
 
             // The weapon model is spawned 0.2 above the pickup and tilted -90 on X. It spins one
             // full turn every 5 seconds, forever.

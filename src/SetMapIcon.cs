@@ -71,15 +71,15 @@ public class SetMapIcon : MonoBehaviour
         if (flip)
         {
             // The swap writes to the targetMapIcon field itself, not only to a local. The original
-            // target survives only in sourceIcon for this call.
+            // target is kept in sourceIcon and put back after the copy.
             DMMapIcon previousTarget = targetMapIcon;
             DMMapIcon previousSource = sourceIcon;
             targetMapIcon = previousSource;
             sourceIcon = previousTarget;
         }
-        // Nothing is copied when there is no source icon. The enabled state is copied too, so a
+        // Nothing is copied when either icon is missing. The enabled state is copied too, so a
         // disabled source also disables the target.
-        if ((bool)sourceIcon)
+        if ((bool)sourceIcon && (bool)targetMapIcon)
         {
             targetMapIcon.enabled = sourceIcon.enabled;
             targetMapIcon.directionIcon = sourceIcon.directionIcon;
@@ -94,5 +94,6 @@ public class SetMapIcon : MonoBehaviour
             targetMapIcon.visibleOnDisable = sourceIcon.visibleOnDisable;
             targetMapIcon.visibleOnFullMap = sourceIcon.visibleOnFullMap;
         }
+        if (flip) targetMapIcon = sourceIcon;
     }
 }

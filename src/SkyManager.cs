@@ -49,11 +49,13 @@ public class SkyManager : MonoBehaviour
 		// Re-applies only on an actual day/night change.
 		if(day && currentSky != daySky)
 		{
+			currentSky.light.SetActive(false);
 			currentSky = daySky;
 			SetupSimpleSky();
 		}
 		else if(!day && currentSky != nightSky)
 		{
+			currentSky.light.SetActive(false);
 			currentSky = nightSky;
 			SetupSimpleSky();
 		}

@@ -15,7 +15,7 @@ public class UsableCar : MonoBehaviour
         carController = gameObject.GetComponentInParent<AwesomeController>();
         mapIcon = gameObject.GetComponentInParent<DMMapIcon>();
         // showOnMap starts false, so the icon stays hidden until ShowOnMap(true).
-        mapIcon.enabled = showOnMap;
+        if (mapIcon) mapIcon.enabled = showOnMap;
     }
 
     #region go in!

@@ -208,6 +208,17 @@ public class CityTests : GameTest
 		dlc.GetAsset("skins", a => asset = a);
 		Assert.Contains("Error: skins not found in the DLC", Host.Errors);
 
+		// A second pack tells its listeners when its bundle is in.
+		var done = new GameObject("dlc3");
+		done.SetActive(false);
+		var other = done.AddComponent<DLC>();
+		other.BundleURL = dlc.BundleURL;
+		bool downloaded = false;
+		other.onDownloaded += () => downloaded = true;
+		done.SetActive(true);
+		Host.Run(0.1f);
+		Assert.True(downloaded);
+
 		// A pack whose bundle is not there: the download fails and it serves nothing.
 		Host.Errors.Clear();
 		var lost = new GameObject("dlc2");

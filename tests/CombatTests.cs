@@ -197,6 +197,7 @@ public class CombatTests : GameTest
 		Assert.Equal(me.transform.position, car.transform.position);
 		Assert.InRange(Vector3.Distance(Camera.main.transform.position, car.transform.position), 2.2f, 2.3f);   // 2 m behind, 1 m up
 		Assert.True(thug.anim.GetCurrentAnimatorStateInfo(0).IsTag("Down"));
+		Assert.True(thug.aiRig.AI.WorkingMemory.GetItem<bool>("down"));   // its AI knows, while the animator is down
 		Assert.Equal(40, thug.Health);
 
 		Type("tap EXIT CAR");

@@ -48,7 +48,7 @@ namespace PixelCrushers.DialogueSystem
                 actionButton = dalreno.Singleton<UI>.Instance.hudUI.actionButton;
 		}
 		/// <summary>
-		/// Follows the usable every frame and copies overrideName directly, not through GetName.
+		/// Follows the usable every frame and keeps the name shown up to date through GetName.
 		/// </summary>
 		void Update()
 		{
@@ -56,7 +56,8 @@ namespace PixelCrushers.DialogueSystem
             {
                 // Follow the usable:
                 transform.position = usable.transform.position + usable.offset;
-                if (usable.overrideName != nameText.text) nameText.text = usable.overrideName;
+                string name = usable.GetName();
+                if (name != nameText.text) nameText.text = name;
             }
 		}
 

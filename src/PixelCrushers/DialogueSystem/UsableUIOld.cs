@@ -82,7 +82,7 @@ namespace PixelCrushers.DialogueSystem
 
         public void Show()
         {
-			this.faceCamera.enabled = true;
+			if (faceCamera != null) this.faceCamera.enabled = true;
             if (canvas != null)
             {
                 canvas.enabled = true;
@@ -148,7 +148,7 @@ namespace PixelCrushers.DialogueSystem
 
         private void DisableElements()
         {
-            faceCamera.enabled = false;
+            if (faceCamera != null) faceCamera.enabled = false;
             canvas.enabled = false;
         }
 
