@@ -51,7 +51,7 @@ public class CustomerArea : MonoBehaviour
 	{
 		pool = Singleton<CustomerManager>.Instance.pool;
 		spawner = Singleton<CustomerManager>.Instance.spawner;
-		mapIcon = base.gameObject.GetComponent<DMMapIcon>();
+		mapIcon = gameObject.GetComponent<DMMapIcon>();
 		CreatePrefabPools(specialCustomers);
 		LoadAreaData();
 	}
@@ -65,7 +65,7 @@ public class CustomerArea : MonoBehaviour
 		}
 		// The save key is "Customers_" plus the GameObject name, so areas with the same name share
 		// one list.
-		uniqueCustomerList = Singleton<ASS>.Instance.GetList("Customers_" + base.name, new List<CustomerInfo>());
+		uniqueCustomerList = Singleton<ASS>.Instance.GetList("Customers_" + name, new List<CustomerInfo>());
 		// Loaded customers whose trust is below 1 are dropped. Walking backwards keeps the indices
 		// valid while removing.
 		for (int i = uniqueCustomerList.Count - 1; i >= 0; i--)
@@ -91,7 +91,7 @@ public class CustomerArea : MonoBehaviour
 
 	private void SaveAreaData()
 	{
-		Singleton<ASS>.Instance.SetList("Customers_" + base.name, uniqueCustomerList);
+		Singleton<ASS>.Instance.SetList("Customers_" + name, uniqueCustomerList);
 	}
 
 	public void AddUnique(CustomerInfo customer)
@@ -130,8 +130,8 @@ public class CustomerArea : MonoBehaviour
 
 	private void OnTriggerEnter(Collider other)
 	{
-		StonerController component = other.GetComponent<StonerController>();
-		if ((bool)component)
+		StonerController stoner = other.GetComponent<StonerController>();
+		if (stoner != null)
 		{
 			// The coroutine is started by name so that OnTriggerExit can stop it by the same name.
 			StartCoroutine("SpawnRoutine");
@@ -142,8 +142,8 @@ public class CustomerArea : MonoBehaviour
 
 	private void OnTriggerExit(Collider other)
 	{
-		StonerController component = other.GetComponent<StonerController>();
-		if ((bool)component)
+		StonerController stoner = other.GetComponent<StonerController>();
+		if (stoner != null)
 		{
 			StopCoroutine("SpawnRoutine");
 			SaveAreaData();
@@ -180,7 +180,7 @@ public class CustomerArea : MonoBehaviour
 			if (activeCustomerDic.Count < (int)(maxCustomerCount * oldAreaDecrement) && activeCustomerDic.Count < maxUniqueCustomers)
 			{
 				NPCSpawner availableCustomerSpawner = spawner.GetAvailableCustomerSpawner();
-				if ((bool)availableCustomerSpawner)
+				if (availableCustomerSpawner != null)
 				{
 					SpawnCustomer(availableCustomerSpawner.position, ChooseCustomer());
 				}
@@ -199,29 +199,29 @@ public class CustomerArea : MonoBehaviour
 		{
 			// Special customers come from this area's pool, ordinary ones from the spawner's
 			// shared pool. A prefabName missing from the dictionary throws KeyNotFoundException.
-			Transform transform = pool.Spawn(specialCustomerDic[info.prefabName]);
-			if (!(transform == null))
+			Transform special = pool.Spawn(specialCustomerDic[info.prefabName]);
+			if (special != null)
 			{
-				NPCCustomer component = transform.GetComponent<NPCCustomer>();
-				if ((bool)component)
+				NPCCustomer specialCustomer = special.GetComponent<NPCCustomer>();
+				if (specialCustomer != null)
 				{
-					component.InitCustomer(position, this, info);
+					specialCustomer.InitCustomer(position, this, info);
 				}
 			}
 			return;
 		}
-		Transform transform2 = spawner.npcPool.Spawn(spawner.npcDic[info.prefabName]);
-		if (!(transform2 == null))
+		Transform instance = spawner.npcPool.Spawn(spawner.npcDic[info.prefabName]);
+		if (instance != null)
 		{
-			NPCCustomer component2 = transform2.GetComponent<NPCCustomer>();
-			if ((bool)component2)
+			NPCCustomer customer = instance.GetComponent<NPCCustomer>();
+			if (customer != null)
 			{
-				component2.InitCustomer(position, this, info);
+				customer.InitCustomer(position, this, info);
 			}
 			// Customers with trust above zero show their map icon.
 			if (info.npcTrust > 0)
 			{
-				component2.ShowMapIcon(true, false);
+				customer.ShowMapIcon(true, false);
 			}
 		}
 	}

@@ -46,7 +46,7 @@ public class CustomerLogic : MonoBehaviour
     /// </summary>
     private void OnDespawned()
     {
-        if ((bool)area)
+        if (area != null)
         {
             area.RemoveActive(info.npcName + "_" + info.prefabName);
             area.RemoveUnique(info);
@@ -87,10 +87,10 @@ public class CustomerLogic : MonoBehaviour
         // The RAIN working memory flag buyingWeed stays true for the length of the conversation
         // and is cleared in OnConversationEnd.
         npc.aiRig.AI.WorkingMemory.SetItem<bool>("buyingWeed", true);
-        NPCPlayer nPCPlayer = actor.gameObject.GetComponent<NPCPlayer>();
-        if ((bool)nPCPlayer)
+        NPCPlayer player = actor.gameObject.GetComponent<NPCPlayer>();
+        if (player != null)
         {
-            nPCPlayer.IsDealing = true;
+            player.IsDealing = true;
         }
 	}
 
@@ -98,10 +98,10 @@ public class CustomerLogic : MonoBehaviour
 	{
         npc.aiRig.AI.WorkingMemory.SetItem<bool>("buyingWeed", false);
         npc.ShowMapIcon(false, false);
-        NPCPlayer nPCPlayer = actor.gameObject.GetComponent<NPCPlayer>();
-        if ((bool)nPCPlayer)
+        NPCPlayer player = actor.gameObject.GetComponent<NPCPlayer>();
+        if (player != null)
         {
-            nPCPlayer.IsDealing = false;
+            player.IsDealing = false;
         }
 	}
 }

@@ -27,8 +27,8 @@ public class DealerZone : MonoBehaviour
         {
             return;
         }
-        StonerController component = other.GetComponent<StonerController>();
-        if ((bool)component)
+        StonerController stoner = other.GetComponent<StonerController>();
+        if (stoner != null)
         {
             dealer.FollowPlayer(true);
             // Checked again on entry so that a level gained after Start reveals the icon. Nothing
@@ -46,8 +46,8 @@ public class DealerZone : MonoBehaviour
         {
             return;
         }
-        StonerController component = other.GetComponent<StonerController>();
-        if ((bool)component)
+        StonerController stoner = other.GetComponent<StonerController>();
+        if (stoner != null)
         {
             dealer.FollowPlayer(false);
         }

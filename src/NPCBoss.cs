@@ -20,7 +20,7 @@ public class NPCBoss : NPCGangster
     {
         // Sends OnUse with the stoner's transform to this object and its children. Receivers are
         // optional.
-        base.BroadcastMessage("OnUse", Singleton<Manager>.Instance.stoner.transform, SendMessageOptions.DontRequireReceiver);
+        BroadcastMessage("OnUse", Singleton<Manager>.Instance.stoner.transform, SendMessageOptions.DontRequireReceiver);
     }
     #endregion
 

@@ -1,9 +1,10 @@
 using System.Collections;
+using UnityEngine;
 using dalreno;
 
 public class NPCCustomer : NPC
 {
-    [UnityEngine.HideInInspector]
+    [HideInInspector]
     public CustomerLogic customer;
 
     public float escapeDistance = 20;
@@ -23,17 +24,17 @@ public class NPCCustomer : NPC
     void Start()
     {
         // Adds ±0.1 of jitter once per object. For example, 1.5 becomes anywhere from 1.4 to 1.6.
-        settings.speed = UnityEngine.Random.Range(settings.speed - 0.1f, settings.speed + 0.1f);
+        settings.speed = Random.Range(settings.speed - 0.1f, settings.speed + 0.1f);
     }
 
-    public void InitCustomer(UnityEngine.Vector3 position, CustomerArea area, CustomerInfo info)
+    public void InitCustomer(Vector3 position, CustomerArea area, CustomerInfo info)
     {
         // Info and area are set before Init, which calls customer.Init(this) again.
         customer.Init(this, info, area);
         Init(position);
     }
 
-    public override void Init(UnityEngine.Vector3 position)
+    public override void Init(Vector3 position)
     {
         if (usable != null)
         {
@@ -102,12 +103,12 @@ public class NPCCustomer : NPC
         {
             while (attacker != null && UT.Distance(transform.position, attacker.transform.position) < UT.Sqr(escapeDistance) || escapeTimer < escapeTime)
             {
-                yield return new UnityEngine.WaitForSeconds(1);
+                yield return new WaitForSeconds(1);
                 escapeTimer++;
             }
 
             aiRig.AI.WorkingMemory.SetItem<bool>("flee", false);
-            aiRig.AI.WorkingMemory.SetItem<UnityEngine.GameObject>("personOfInterest", null);
+            aiRig.AI.WorkingMemory.SetItem<GameObject>("personOfInterest", null);
             aiRig.AI.WorkingMemory.SetItem<float>("moveSpeed", settings.speed);
             attacker = null;
         }
@@ -117,7 +118,7 @@ public class NPCCustomer : NPC
     {
         // Flee state is cleared before the base call returns the AI rig.
         aiRig.AI.WorkingMemory.SetItem<bool>("flee", false);
-        aiRig.AI.WorkingMemory.SetItem<UnityEngine.GameObject>("personOfInterest", null);
+        aiRig.AI.WorkingMemory.SetItem<GameObject>("personOfInterest", null);
         aiRig.AI.WorkingMemory.SetItem<float>("moveSpeed", settings.speed);
         base.OnDespawned();
     }

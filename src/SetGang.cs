@@ -32,7 +32,7 @@ public class SetGang : MonoBehaviour
 
     private void OnTriggerEnter(Collider other)
     {
-        if (initialize == Init.OnTriggerEnter && (bool)other.GetComponent<NPCPlayer>())
+        if (initialize == Init.OnTriggerEnter && other.GetComponent<NPCPlayer>() != null)
         {
             Process();
         }
@@ -40,7 +40,7 @@ public class SetGang : MonoBehaviour
 
     private void OnTriggerExit(Collider other)
     {
-        if (initialize == Init.OnTriggerExit && (bool)other.GetComponent<NPCPlayer>())
+        if (initialize == Init.OnTriggerExit && other.GetComponent<NPCPlayer>() != null)
         {
             Process();
         }

@@ -45,7 +45,7 @@ public class SetLuaValue : MonoBehaviour
 
     private void OnTriggerEnter(Collider other)
     {
-        if (initialize == Init.OnTriggerEnter && (bool)other.GetComponent<NPCPlayer>())
+        if (initialize == Init.OnTriggerEnter && other.GetComponent<NPCPlayer>() != null)
         {
             Process();
         }
@@ -53,7 +53,7 @@ public class SetLuaValue : MonoBehaviour
 
     private void OnTriggerExit(Collider other)
     {
-        if (initialize == Init.OnTriggerExit && (bool)other.GetComponent<NPCPlayer>())
+        if (initialize == Init.OnTriggerExit && other.GetComponent<NPCPlayer>() != null)
         {
             Process();
         }

@@ -34,7 +34,7 @@ public class SetMapIcon : MonoBehaviour
 
     private void OnTriggerEnter(Collider other)
     {
-        if (initialize == Init.OnTriggerEnter && (bool)other.GetComponent<NPCPlayer>())
+        if (initialize == Init.OnTriggerEnter && other.GetComponent<NPCPlayer>() != null)
         {
             Process();
         }
@@ -42,7 +42,7 @@ public class SetMapIcon : MonoBehaviour
 
     private void OnTriggerExit(Collider other)
     {
-        if (initialize == Init.OnTriggerExit && (bool)other.GetComponent<NPCPlayer>())
+        if (initialize == Init.OnTriggerExit && other.GetComponent<NPCPlayer>() != null)
         {
             Process();
         }
@@ -79,7 +79,7 @@ public class SetMapIcon : MonoBehaviour
         }
         // Nothing is copied when either icon is missing. The enabled state is copied too, so a
         // disabled source also disables the target.
-        if ((bool)sourceIcon && (bool)targetMapIcon)
+        if (sourceIcon != null && targetMapIcon != null)
         {
             targetMapIcon.enabled = sourceIcon.enabled;
             targetMapIcon.directionIcon = sourceIcon.directionIcon;

@@ -46,7 +46,7 @@ public class SetTargetNPC : MonoBehaviour
 
     private void OnTriggerEnter(Collider other)
     {
-        if (initialize == Init.OnTriggerEnter && (bool)other.GetComponent<NPCPlayer>())
+        if (initialize == Init.OnTriggerEnter && other.GetComponent<NPCPlayer>() != null)
         {
             Process();
         }
@@ -54,7 +54,7 @@ public class SetTargetNPC : MonoBehaviour
 
     private void OnTriggerExit(Collider other)
     {
-        if (initialize == Init.OnTriggerExit && (bool)other.GetComponent<NPCPlayer>())
+        if (initialize == Init.OnTriggerExit && other.GetComponent<NPCPlayer>() != null)
         {
             Process();
         }
@@ -76,7 +76,7 @@ public class SetTargetNPC : MonoBehaviour
         {
             target = GameObject.Find(targetName);
         }
-        if ((bool)npc)
+        if (npc != null)
         {
             npc.FollowLeader(type, target, followDistance);
         }

@@ -43,7 +43,7 @@ public class ShowDialogue : MonoBehaviour
 
     private void OnTriggerEnter(Collider other)
     {
-        if (initialize == Init.OnTriggerEnter && (bool)other.GetComponent<NPCPlayer>())
+        if (initialize == Init.OnTriggerEnter && other.GetComponent<NPCPlayer>() != null)
         {
             Process();
         }
@@ -51,7 +51,7 @@ public class ShowDialogue : MonoBehaviour
 
     private void OnTriggerExit(Collider other)
     {
-        if (initialize == Init.OnTriggerExit && (bool)other.GetComponent<NPCPlayer>())
+        if (initialize == Init.OnTriggerExit && other.GetComponent<NPCPlayer>() != null)
         {
             Process();
         }
@@ -86,7 +86,7 @@ public class ShowDialogue : MonoBehaviour
 
     private void StartDialogue()
     {
-        if ((bool)actor)
+        if (actor != null)
         {
             // The actor speaks first and the player from QualityManager is the conversant.
             // Dialogue, Bark and Anim do nothing without an actor, but Alert needs none.
@@ -96,7 +96,7 @@ public class ShowDialogue : MonoBehaviour
 
     private void StartBark()
     {
-        if ((bool)actor)
+        if (actor != null)
         {
             DialogueManager.Bark(message, actor.transform, Singleton<QualityManager>.Instance.Player);
         }
@@ -109,13 +109,13 @@ public class ShowDialogue : MonoBehaviour
 
     private void PlayAnim()
     {
-        if ((bool)actor)
+        if (actor != null)
         {
-            NPC component = actor.GetComponent<NPC>();
-            if ((bool)component)
+            NPC npc = actor.GetComponent<NPC>();
+            if (npc != null)
             {
                 // message must name a trigger parameter in the NPC's animator.
-                component.anim.SetTrigger(message);
+                npc.anim.SetTrigger(message);
             }
         }
     }

@@ -36,7 +36,7 @@ public class SwapMapIcons : MonoBehaviour
 
     private void OnTriggerEnter(Collider other)
     {
-        if (initialize == Init.OnTriggerEnter && (bool)other.GetComponent<NPCPlayer>())
+        if (initialize == Init.OnTriggerEnter && other.GetComponent<NPCPlayer>() != null)
         {
             Process();
         }
@@ -44,7 +44,7 @@ public class SwapMapIcons : MonoBehaviour
 
     private void OnTriggerExit(Collider other)
     {
-        if (initialize == Init.OnTriggerExit && (bool)other.GetComponent<NPCPlayer>())
+        if (initialize == Init.OnTriggerExit && other.GetComponent<NPCPlayer>() != null)
         {
             Process();
         }
@@ -78,7 +78,7 @@ public class SwapMapIcons : MonoBehaviour
             icon1 = secondIcon;
             icon2 = firstIcon;
         }
-        if ((bool)icon1 && (bool)icon2)
+        if (icon1 != null && icon2 != null)
         {
             // Object.Destroy removes only the DMMapIcon component and takes effect at the end of
             // the frame. Its GameObject stays.

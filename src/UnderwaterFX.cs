@@ -12,7 +12,7 @@ public class UnderwaterFX : MonoBehaviour
 	private void Update()
 	{
 		// Strictly below; exactly at the water height counts as above.
-		if (base.transform.position.y < waterLevel.position.y)
+		if (transform.position.y < waterLevel.position.y)
 		{
 			Singleton<FXManager>.Instance.Underwater(true);
 		}
