@@ -11,7 +11,7 @@ public class CrewInventory : dalreno.Singleton<CrewInventory>
         {
             // Saved as [owned, health] under "Crew_" plus the prefab name, so prefab names must
             // stay unique and unchanged. The default {0, 0} reads as not owned.
-            int[] crewStats = dalreno.Singleton<ASS>.Instance.GetArray<int>("Crew_"+crew.crewPrefab.name, new int[2]);
+            int[] crewStats = ASS.Instance.GetArray<int>("Crew_"+crew.crewPrefab.name, new int[2]);
             crew.owned = crewStats[0];
             if (crew.owned > 0)
             {
@@ -49,7 +49,7 @@ public class CrewInventory : dalreno.Singleton<CrewInventory>
             yield return new WaitForEndOfFrame();
 
             // FollowLeader runs at the end of the spawn frame, not straight after Instantiate.
-            crewNPC.FollowLeader(NPCGangster.FollowType.Protect, dalreno.Singleton<Manager>.Instance.stoner.gameObject, crewItem.followDistance);
+            crewNPC.FollowLeader(NPCGangster.FollowType.Protect, Manager.Instance.stoner.gameObject, crewItem.followDistance);
 
             OnSave();
         }
@@ -79,13 +79,13 @@ public class CrewInventory : dalreno.Singleton<CrewInventory>
             if (crew.npc != null)
                 crewStats[1] = (int)crew.npc.Health;
 
-            dalreno.Singleton<ASS>.Instance.SetIntArray("Crew_"+crew.crewPrefab.name, crewStats);
+            ASS.Instance.SetIntArray("Crew_"+crew.crewPrefab.name, crewStats);
         }
     }
 
     public void OnGangChanged()
     {
-        GanglandManager.GangName gangName = dalreno.Singleton<Manager>.Instance.stoner.PlayerNPC.settings.ownGangName;
+        GanglandManager.GangName gangName = Manager.Instance.stoner.PlayerNPC.settings.ownGangName;
 
         foreach (CrewItem crew in crewInventory)
         {

@@ -45,17 +45,17 @@ public class CrewItem : MarketItem
         if (owned > 0)
         {
         }
-        else if (price > dalreno.Singleton<WL>.Instance.Ice)
+        else if (price > WL.Instance.Ice)
         {
             // Crew are always paid in Ice here, whatever usesIce is set to.
-            dalreno.Singleton<UI>.Instance.popupUI.OutOfIceMessage();
+            UI.Instance.popupUI.OutOfIceMessage();
         }
         else
         {
             DarkTonic.MasterAudio.MasterAudio.PlaySound("newTask");
             // Ice is deducted before hiring, and HireCrew then saves ownership.
-            dalreno.Singleton<WL>.Instance.Ice -= price;
-            dalreno.Singleton<CrewInventory>.Instance.HireCrew(this);
+            WL.Instance.Ice -= price;
+            CrewInventory.Instance.HireCrew(this);
         }
         // Runs in every branch so the market refreshes.
         base.OnClick();

@@ -49,8 +49,8 @@ public class CustomerArea : MonoBehaviour
 
 	public void Start()
 	{
-		pool = Singleton<CustomerManager>.Instance.pool;
-		spawner = Singleton<CustomerManager>.Instance.spawner;
+		pool = CustomerManager.Instance.pool;
+		spawner = CustomerManager.Instance.spawner;
 		mapIcon = gameObject.GetComponent<DMMapIcon>();
 		CreatePrefabPools(specialCustomers);
 		LoadAreaData();
@@ -65,7 +65,7 @@ public class CustomerArea : MonoBehaviour
 		}
 		// The save key is "Customers_" plus the GameObject name, so areas with the same name share
 		// one list.
-		uniqueCustomerList = Singleton<ASS>.Instance.GetList("Customers_" + name, new List<CustomerInfo>());
+		uniqueCustomerList = ASS.Instance.GetList("Customers_" + name, new List<CustomerInfo>());
 		// Loaded customers whose trust is below 1 are dropped. Walking backwards keeps the indices
 		// valid while removing.
 		for (int i = uniqueCustomerList.Count - 1; i >= 0; i--)
@@ -91,7 +91,7 @@ public class CustomerArea : MonoBehaviour
 
 	private void SaveAreaData()
 	{
-		Singleton<ASS>.Instance.SetList("Customers_" + name, uniqueCustomerList);
+		ASS.Instance.SetList("Customers_" + name, uniqueCustomerList);
 	}
 
 	public void AddUnique(CustomerInfo customer)
@@ -136,7 +136,7 @@ public class CustomerArea : MonoBehaviour
 			// The coroutine is started by name so that OnTriggerExit can stop it by the same name.
 			StartCoroutine("SpawnRoutine");
 			active = true;
-			Singleton<CustomerManager>.Instance.activeAreas.Add(this);
+			CustomerManager.Instance.activeAreas.Add(this);
 		}
 	}
 
@@ -148,7 +148,7 @@ public class CustomerArea : MonoBehaviour
 			StopCoroutine("SpawnRoutine");
 			SaveAreaData();
 			active = false;
-			Singleton<CustomerManager>.Instance.activeAreas.Remove(this);
+			CustomerManager.Instance.activeAreas.Remove(this);
 		}
 	}
 
@@ -161,7 +161,7 @@ public class CustomerArea : MonoBehaviour
 		float oldAreaDecrement = 1f;
 		while (true)
 		{
-			if (Singleton<WL>.Instance.Level > areaLevel)
+			if (WL.Instance.Level > areaLevel)
 			{
 				oldAreaDecrement = 0.4f;
 			}
@@ -292,6 +292,6 @@ public class CustomerArea : MonoBehaviour
 		{
 			return true;
 		}
-		return Singleton<TM>.Instance.TimeWorld - info.lastDeal > 60f;
+		return TM.Instance.TimeWorld - info.lastDeal > 60f;
 	}
 }

@@ -19,7 +19,7 @@ public class CustomerInfo
 
 	public CustomerInfo GenerateNewData(NPCCustomer npc)
 	{
-		npcName = Singleton<NameGenerator>.Instance.GetName(npc.settings.isMale);
+		npcName = NameGenerator.Instance.GetName(npc.settings.isMale);
 		// Integer Random.Range excludes its upper bound, so ages run from 21 to maxAge minus one.
 		npcAge = UnityEngine.Random.Range(21, npc.maxAge);
 		npcTrust = 0;

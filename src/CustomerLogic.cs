@@ -62,14 +62,14 @@ public class CustomerLogic : MonoBehaviour
         // opens the deal conversation. Otherwise the customer barks, with a 50% chance of raising
         // police heat.
         npc.usable.enabled = false;
-        if (Singleton<Manager>.Instance.stoner.PlayerNPC.settings.ownGangName != GanglandManager.GangName.NONE)
+        if (Manager.Instance.stoner.PlayerNPC.settings.ownGangName != GanglandManager.GangName.NONE)
         {
-            npc.Frighten(Singleton<Manager>.Instance.stoner.PlayerNPC);
+            npc.Frighten(Manager.Instance.stoner.PlayerNPC);
         }
         else if (info.npcName.Length > 1)
         {
-            Singleton<DealDialogue>.Instance.InitDeal(this);
-            Singleton<LuaFunctions>.Instance.deal = true;
+            DealDialogue.Instance.InitDeal(this);
+            LuaFunctions.Instance.deal = true;
             DialogueManager.StartConversation("Game/Deal", target, transform);
         }
         else
@@ -77,7 +77,7 @@ public class CustomerLogic : MonoBehaviour
             npc.Bark();
             if (Random.Range(0f, 1f) > 0.5f)
             {
-                Singleton<GanglandManager>.Instance.GetGangInfo(GanglandManager.GangName.POLICE).IncreaseHeat();
+                GanglandManager.Instance.GetGangInfo(GanglandManager.GangName.POLICE).IncreaseHeat();
             }
         }
 	}

@@ -19,15 +19,15 @@ public class CustomerManager : dalreno.Singleton<CustomerManager> {
 
     void Start() {
         // Start covers the level at load, and onLevelUp covers later levels.
-        EnableAreas(dalreno.Singleton<WL>.Instance.Level);
+        EnableAreas(WL.Instance.Level);
     }
 
     void OnEnable() {
-        dalreno.Singleton<WL>.Instance.onLevelUp += EnableAreas;
+        WL.Instance.onLevelUp += EnableAreas;
     }
 
     void OnDisable() {
-        dalreno.Singleton<WL>.Instance.onLevelUp -= EnableAreas;
+        WL.Instance.onLevelUp -= EnableAreas;
     }
 
     public bool IsAreaActive {

@@ -11,7 +11,7 @@ public class DealerZone : MonoBehaviour
 
     private void Start()
     {
-        if (dealer.logic.dealLevel <= Singleton<WL>.Instance.Level)
+        if (dealer.logic.dealLevel <= WL.Instance.Level)
         {
             dealer.mapIcon.enabled = true;
         }
@@ -33,7 +33,7 @@ public class DealerZone : MonoBehaviour
             dealer.FollowPlayer(true);
             // Checked again on entry so that a level gained after Start reveals the icon. Nothing
             // here hides it again.
-            if (!dealer.mapIcon.enabled && dealer.logic.dealLevel <= Singleton<WL>.Instance.Level)
+            if (!dealer.mapIcon.enabled && dealer.logic.dealLevel <= WL.Instance.Level)
             {
                 dealer.mapIcon.enabled = true;
             }
@@ -63,11 +63,11 @@ public class DealerZone : MonoBehaviour
         {
             return;
         }
-        if (dealer.gameObject.activeInHierarchy && !Singleton<QualityManager>.Instance.IsWithinDistance(dealer.transform.position, Singleton<QualityManager>.Instance.CurrentQuality.npcDistance))
+        if (dealer.gameObject.activeInHierarchy && !QualityManager.Instance.IsWithinDistance(dealer.transform.position, QualityManager.Instance.CurrentQuality.npcDistance))
         {
             dealer.gameObject.SetActive(false);
         }
-        else if (!dealer.gameObject.activeInHierarchy && Singleton<QualityManager>.Instance.IsWithinDistance(dealer.transform.position, Singleton<QualityManager>.Instance.CurrentQuality.npcDistance))
+        else if (!dealer.gameObject.activeInHierarchy && QualityManager.Instance.IsWithinDistance(dealer.transform.position, QualityManager.Instance.CurrentQuality.npcDistance))
         {
             dealer.gameObject.SetActive(true);
         }

@@ -32,12 +32,12 @@ public class GangSpawner : MonoBehaviour
     private void OnEnable()
     {
         // Paired with the removal in OnDisable, so a disabled spawner ignores level changes.
-        Singleton<WL>.Instance.onLevelUp += SpawnGangsters;
+        WL.Instance.onLevelUp += SpawnGangsters;
     }
     
     private void OnDisable()
     {
-        Singleton<WL>.Instance.onLevelUp -= SpawnGangsters;   
+        WL.Instance.onLevelUp -= SpawnGangsters;   
     }
     
     void Start()
@@ -50,7 +50,7 @@ public class GangSpawner : MonoBehaviour
         }
         wayRig = GetComponent<WaypointRig>();
         waypoints = wayRig.WaypointSet.Waypoints;
-        SpawnGangsters(Singleton<WL>.Instance.Level);
+        SpawnGangsters(WL.Instance.Level);
     }
     
     void SpawnGangsters(int curLevel)
@@ -108,7 +108,7 @@ public class GangSpawner : MonoBehaviour
     {
         // After the first pass, a point is used only while under the limit and when
         // IsWithinDistance reports false for npcDistance - 10. The first pass ignores both checks.
-        if ((gangsterList.Count < totalNumber && !Singleton<QualityManager>.Instance.IsWithinDistance(position, Singleton<QualityManager>.Instance.CurrentQuality.npcDistance - 10)) || preSpawn)
+        if ((gangsterList.Count < totalNumber && !QualityManager.Instance.IsWithinDistance(position, QualityManager.Instance.CurrentQuality.npcDistance - 10)) || preSpawn)
         {
         
             Transform gangster = npcPool.Spawn(npcs[Random.Range(0, npcs.Length)]);

@@ -110,7 +110,7 @@ public class MarketItem : MonoBehaviour
     public virtual void OnClick()
     {
 
-        dalreno.Singleton<UI>.Instance.marketUI.Refresh(this);
+        UI.Instance.marketUI.Refresh(this);
 
     }
 }

@@ -123,7 +123,7 @@ public class NPC : MonoBehaviour
 
         if (useAIPool)
         {
-            aiRig = Singleton<AIPool>.Instance.GetAI(transform, aiName);
+            aiRig = AIPool.Instance.GetAI(transform, aiName);
             entityRig = aiRig.gameObject.GetComponent<EntityRig>();
         }
         
@@ -232,8 +232,8 @@ public class NPC : MonoBehaviour
         if (aiRig != null && useAIPool)
         {
             aiRig.AI.IsActive = false;
-            aiRig.transform.parent = Singleton<AIPool>.Instance.aiPool.transform;
-            Singleton<AIPool>.Instance.aiPool.Despawn(aiRig.transform);
+            aiRig.transform.parent = AIPool.Instance.aiPool.transform;
+            AIPool.Instance.aiPool.Despawn(aiRig.transform);
             aiRig = null;
         }
     }
@@ -243,8 +243,8 @@ public class NPC : MonoBehaviour
         if (aiRig != null && useAIPool)
         {
             aiRig.AI.IsActive = false;
-            aiRig.transform.parent = Singleton<AIPool>.Instance.aiPool.transform;
-            Singleton<AIPool>.Instance.aiPool.Despawn(aiRig.transform);
+            aiRig.transform.parent = AIPool.Instance.aiPool.transform;
+            AIPool.Instance.aiPool.Despawn(aiRig.transform);
         }
     }
 
@@ -559,7 +559,7 @@ public class NPC : MonoBehaviour
         bodyCollider.height = 0.05f;
         bodyCollider.center = new Vector3(0, 0.1f, 0);
         yield return new WaitForSeconds(1f);
-        while (Physics.OverlapSphere(transform.position, 3f, Singleton<NPCSimulator>.Instance.deathCheckLayer).Length > 1)
+        while (Physics.OverlapSphere(transform.position, 3f, NPCSimulator.Instance.deathCheckLayer).Length > 1)
         {
             yield return new WaitForSeconds(1f);
         }
@@ -597,7 +597,7 @@ public class NPC : MonoBehaviour
         // pool or destroyed; deactivation ends the loop.
         while (gameObject != null && gameObject.activeInHierarchy)
         {
-            if (!Singleton<QualityManager>.Instance.IsWithinDistance(transform.position, Singleton<QualityManager>.Instance.CurrentQuality.npcDistance * 0.5f))
+            if (!QualityManager.Instance.IsWithinDistance(transform.position, QualityManager.Instance.CurrentQuality.npcDistance * 0.5f))
             {
                 if (pool != null)
                 {

@@ -20,7 +20,7 @@ public class NPCBoss : NPCGangster
     {
         // Sends OnUse with the stoner's transform to this object and its children. Receivers are
         // optional.
-        BroadcastMessage("OnUse", Singleton<Manager>.Instance.stoner.transform, SendMessageOptions.DontRequireReceiver);
+        BroadcastMessage("OnUse", Manager.Instance.stoner.transform, SendMessageOptions.DontRequireReceiver);
     }
     #endregion
 
@@ -34,6 +34,6 @@ public class NPCBoss : NPCGangster
 
     public void OnConversationStart(Transform actor)
     {
-        Singleton<MissionManager>.Instance.bossName = usable.GetName();
+        MissionManager.Instance.bossName = usable.GetName();
     }
 }

@@ -128,7 +128,7 @@ public class NPCCustomer : NPC
         base.OnDie();
 
         // Every customer death raises police heat.
-        Singleton<GanglandManager>.Instance.GetGangInfo(GanglandManager.GangName.POLICE).IncreaseHeat();
+        GanglandManager.Instance.GetGangInfo(GanglandManager.GangName.POLICE).IncreaseHeat();
         if (usable != null)
         {
             usable.enabled = false;

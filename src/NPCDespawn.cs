@@ -15,8 +15,8 @@ public class NPCDespawn : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        player = Singleton<QualityManager>.Instance.Player;
-        disableDistance = Singleton<QualityManager>.Instance.CurrentQuality.npcDistance + 10;
+        player = QualityManager.Instance.Player;
+        disableDistance = QualityManager.Instance.CurrentQuality.npcDistance + 10;
 
     }
 
@@ -58,7 +58,7 @@ public class NPCDespawn : MonoBehaviour
         // Re-reads the quality setting every call, so changes apply at once. With npcDistance 100:
         // spawning is refused inside 90, corpses are removed beyond 50, and living NPCs beyond
         // 110.
-        bool isWithin = Vector3.Distance(transform.position, player.position) <= Singleton<QualityManager>.Instance.CurrentQuality.npcDistance + 10;
+        bool isWithin = Vector3.Distance(transform.position, player.position) <= QualityManager.Instance.CurrentQuality.npcDistance + 10;
         if (!isWithin)
         {
             // spawnPool comes from OnSpawned, so this object must be spawned through a pool.

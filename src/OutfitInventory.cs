@@ -32,7 +32,7 @@ public class OutfitInventory : dalreno.Singleton<OutfitInventory>
         foreach (OutfitItem _outfit in outfits)
         {
             // Ownership is read per ID, defaulting to 0.
-            _outfit.owned = dalreno.Singleton<ASS>.Instance.GetInt("Outfit_"+_outfit.ID,0);
+            _outfit.owned = ASS.Instance.GetInt("Outfit_"+_outfit.ID,0);
 
             for (int i = 0; i < textures.Length; i++)
             {
@@ -47,7 +47,7 @@ public class OutfitInventory : dalreno.Singleton<OutfitInventory>
 
         // Restores the saved outfit, falling back to the first entry, so outfits needs at least
         // one item.
-        SetOutfit(dalreno.Singleton<ASS>.Instance.GetString("Outfit", outfits[0].ID));
+        SetOutfit(ASS.Instance.GetString("Outfit", outfits[0].ID));
     }
 
     private OutfitItem GetOutfit(string id)
@@ -70,15 +70,15 @@ public class OutfitInventory : dalreno.Singleton<OutfitInventory>
     {
         if (string.IsNullOrEmpty(gangName))
         {
-            dalreno.Singleton<Manager>.Instance.stoner.PlayerNPC.settings.ownGangName = outfit.gangName;
+            Manager.Instance.stoner.PlayerNPC.settings.ownGangName = outfit.gangName;
         }
         else
         {
-            foreach(Gang gang in dalreno.Singleton<GanglandManager>.Instance.gangs)
+            foreach(Gang gang in GanglandManager.Instance.gangs)
             {
                 if (gang.gangName.ToString() == gangName)
                 {
-                    dalreno.Singleton<Manager>.Instance.stoner.PlayerNPC.settings.ownGangName = gang.gangName;
+                    Manager.Instance.stoner.PlayerNPC.settings.ownGangName = gang.gangName;
                 }
             }
         }
@@ -108,12 +108,12 @@ public class OutfitInventory : dalreno.Singleton<OutfitInventory>
         // Any outfit set through here, including from Lua, becomes owned and saved as owned.
         outfit.owned = 1;
 
-        dalreno.Singleton<ASS>.Instance.SetInt("Outfit_" + outfit.ID, 1);
-        dalreno.Singleton<ASS>.Instance.SetString("Outfit", outfit.ID);
+        ASS.Instance.SetInt("Outfit_" + outfit.ID, 1);
+        ASS.Instance.SetString("Outfit", outfit.ID);
 
-        dalreno.Singleton<Manager>.Instance.stoner.PlayerNPC.settings.ownGangName = outfit.gangName;
+        Manager.Instance.stoner.PlayerNPC.settings.ownGangName = outfit.gangName;
         // Hired crew switch to the outfit's gang along with the player.
-        dalreno.Singleton<CrewInventory>.Instance.OnGangChanged();
+        CrewInventory.Instance.OnGangChanged();
     }
 
     void EnableACC(OutfitItem fit, bool enable)

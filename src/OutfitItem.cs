@@ -31,7 +31,7 @@ public class OutfitItem : MarketItem {
         // An owned outfit hides its price. The one being worn also disables the button, so it
         // can't be re-selected.
         if (owned > 0) {
-            if(dalreno.Singleton<OutfitInventory>.Instance.outfit == this) {
+            if(OutfitInventory.Instance.outfit == this) {
                 buyButton.actionText.text = "WORN";
                 buyButton.required.SetActive(false);
                 buyButton.price.SetActive(false);
@@ -64,25 +64,25 @@ public class OutfitItem : MarketItem {
     public override void OnClick() {
         if (owned > 0) {
             // Dont allow outfit switch if in Hood area
-            if(dalreno.Singleton<Manager>.Instance.stoner.transform.position.x > 100f) {
+            if(Manager.Instance.stoner.transform.position.x > 100f) {
                 DarkTonic.MasterAudio.MasterAudio.PlaySound("error");
-                dalreno.Singleton<UI>.Instance.popupUI.Show("CANT CHANGE IN THE HOOD!", "Changing your outfit in the hood will blow your cover for good. Get all the way accross the bridge first!", "OK");
+                UI.Instance.popupUI.Show("CANT CHANGE IN THE HOOD!", "Changing your outfit in the hood will blow your cover for good. Get all the way accross the bridge first!", "OK");
             }
             else {
-                dalreno.Singleton<OutfitInventory>.Instance.SetOutfit(this.ID);
+                OutfitInventory.Instance.SetOutfit(this.ID);
                 DarkTonic.MasterAudio.MasterAudio.PlaySound("newTask");
             }
         }
         else {
             // An exact balance is enough, because only a price above the Ice total is refused.
-            if(price > dalreno.Singleton<WL>.Instance.Ice) {
-                dalreno.Singleton<UI>.Instance.popupUI.OutOfIceMessage();
+            if(price > WL.Instance.Ice) {
+                UI.Instance.popupUI.OutOfIceMessage();
             }
             else {
                 DarkTonic.MasterAudio.MasterAudio.PlaySound("newTask");
-                dalreno.Singleton<WL>.Instance.Ice -= price;
+                WL.Instance.Ice -= price;
                 // A purchase spends the Ice and puts the outfit on straight away.
-                dalreno.Singleton<OutfitInventory>.Instance.SetOutfit(this.ID);
+                OutfitInventory.Instance.SetOutfit(this.ID);
             }
         }
 

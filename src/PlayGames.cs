@@ -14,7 +14,7 @@ public class PlayGames : MonoBehaviour
 
 	void OnUse()
 	{
-		dalreno.Singleton<UI>.Instance.popupUI.Show(usable.overrideName+"?", usable.overrideUseMessage, "PLAY", "LATER", StartGame);
+		UI.Instance.popupUI.Show(usable.overrideName+"?", usable.overrideUseMessage, "PLAY", "LATER", StartGame);
 	}
 
 	void StartGame()

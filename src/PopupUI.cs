@@ -89,6 +89,6 @@ public class PopupUI : MonoBehaviour
 
     void ShowStore()
     {
-        Singleton<UI>.Instance.ShowMainMenu(2);
+        UI.Instance.ShowMainMenu(2);
     }
 }

@@ -90,7 +90,7 @@ public class ShowDialogue : MonoBehaviour
         {
             // The actor speaks first and the player from QualityManager is the conversant.
             // Dialogue, Bark and Anim do nothing without an actor, but Alert needs none.
-            DialogueManager.StartConversation(message, actor.transform, Singleton<QualityManager>.Instance.Player);
+            DialogueManager.StartConversation(message, actor.transform, QualityManager.Instance.Player);
         }
     }
 
@@ -98,7 +98,7 @@ public class ShowDialogue : MonoBehaviour
     {
         if (actor != null)
         {
-            DialogueManager.Bark(message, actor.transform, Singleton<QualityManager>.Instance.Player);
+            DialogueManager.Bark(message, actor.transform, QualityManager.Instance.Player);
         }
     }
 

@@ -13,8 +13,8 @@ public class SkillItem : MarketItem {
     MarketUI market = null;
 
 	public override void SetupStatBars(MarketUI market) {
-        unlockedLevel = dalreno.Singleton<Skillz>.Instance.GetUnlockedLevel(this);
-        upgradedLevel = dalreno.Singleton<Skillz>.Instance.GetSkillLevel(skill);
+        unlockedLevel = Skillz.Instance.GetUnlockedLevel(this);
+        upgradedLevel = Skillz.Instance.GetSkillLevel(skill);
 
         // For example, a price of 50 at level 2 costs (2+1)*50 = 150. SetBuyText and OnClick read
         // this cached value, so SetupStatBars must run first.
@@ -88,20 +88,20 @@ public class SkillItem : MarketItem {
         // The hard cap is ten levels above the item's own level.
         if (upgradedLevel >= level+10) {
             DarkTonic.MasterAudio.MasterAudio.PlaySound("error");
-            dalreno.Singleton<UI>.Instance.popupUI.Show("BALLER LEVEL REACHED", "You've upgraded this skill to the max!", "AWESOME!");
+            UI.Instance.popupUI.Show("BALLER LEVEL REACHED", "You've upgraded this skill to the max!", "AWESOME!");
         }
         else if (upgradedLevel >= unlockedLevel) {
             DarkTonic.MasterAudio.MasterAudio.PlaySound("error");
-            dalreno.Singleton<UI>.Instance.popupUI.Show("MORE STREET CRED NEEDED", "Your reputation on the streets is too low to get hooked up with this upgrade at the moment.", "GOT IT!");
+            UI.Instance.popupUI.Show("MORE STREET CRED NEEDED", "Your reputation on the streets is too low to get hooked up with this upgrade at the moment.", "GOT IT!");
         }
         else {        
-            if (upgradeCost > dalreno.Singleton<WL>.Instance.Ice) {
-                dalreno.Singleton<UI>.Instance.popupUI.OutOfIceMessage();
+            if (upgradeCost > WL.Instance.Ice) {
+                UI.Instance.popupUI.OutOfIceMessage();
             }
             else {
                 // Spending happens before the upgrade, which saves right away.
-                dalreno.Singleton<WL>.Instance.Ice -= upgradeCost;
-                dalreno.Singleton<Skillz>.Instance.UpgradeSkillLevel(skill);
+                WL.Instance.Ice -= upgradeCost;
+                Skillz.Instance.UpgradeSkillLevel(skill);
                 DarkTonic.MasterAudio.MasterAudio.PlaySound("newTask");
             }
         }

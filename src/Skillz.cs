@@ -34,7 +34,7 @@ public class Skillz : dalreno.Singleton<Skillz> {
 
 	void OnEnable() {
 		// Loads with an empty default. The key must match the one OnSave writes.
-		skillzDic = dalreno.Singleton<ASS>.Instance.GetDictionary<SkillType, int>("skillz", new Dictionary<SkillType, int>());
+		skillzDic = ASS.Instance.GetDictionary<SkillType, int>("skillz", new Dictionary<SkillType, int>());
 	}
 
 	public int GetSkillLevel(SkillType skill) {
@@ -61,7 +61,7 @@ public class Skillz : dalreno.Singleton<Skillz> {
 	}
 
 	public int GetUnlockedLevel(SkillItem skillItem) {
-		int playerLevel = dalreno.Singleton<WL>.Instance.Level;
+		int playerLevel = WL.Instance.Level;
 		int skillLevel = skillItem.level;
 
         // At player 5 and item 3 the result is 3, and at equal levels it is 1. A negative result,
@@ -107,7 +107,7 @@ public class Skillz : dalreno.Singleton<Skillz> {
 	}
 
 	public void OnSave() {
-		dalreno.Singleton<ASS>.Instance.SetDictionary<SkillType, int>("skillz", skillzDic);
+		ASS.Instance.SetDictionary<SkillType, int>("skillz", skillzDic);
 	}
 	
 }

@@ -8,20 +8,20 @@ public class SpeedWeedDrug : Drug
         // A new dose replaces the remaining time rather than adding to it; quantity 2 with
         // wearOffTime 15 gives 30 s.
         timeRemaining = wearOffTime * quantity;
-        dalreno.Singleton<Manager>.Instance.stoner.m_Character.m_DrugSpeed = 1.5f;
+        Manager.Instance.stoner.m_Character.m_DrugSpeed = 1.5f;
         base.TakeDrug(quantity);
     }
 
     public override void WearOff()
     {
-        dalreno.Singleton<Manager>.Instance.stoner.m_Character.m_DrugSpeed = 1;
+        Manager.Instance.stoner.m_Character.m_DrugSpeed = 1;
         base.WearOff();
     }
 
     public override void StartFX()
     {
         LeanTween.cancel(this.gameObject);
-        dalreno.Singleton<FXManager>.Instance.fxWave.enabled = true;
+        FXManager.Instance.fxWave.enabled = true;
         // Phase ping-pongs between 0 and 1 over 3 s until StopFX cancels it.
         LeanTween.value(this.gameObject, SetValue, 0, 1, 3)
            .setRepeat(-1)
@@ -34,17 +34,17 @@ public class SpeedWeedDrug : Drug
         LeanTween.cancel(this.gameObject);
         // Fades from the current phase to 0 over 3 s. A StartFX in between cancels this, so fxWave
         // stays enabled.
-        LeanTween.value(this.gameObject, SetValue, dalreno.Singleton<FXManager>.Instance.fxWave.Phase, 0, 3)
+        LeanTween.value(this.gameObject, SetValue, FXManager.Instance.fxWave.Phase, 0, 3)
             .setOnComplete(DisableFx);
         base.StopFX();
     }
     void SetValue(float value)
     {
-        dalreno.Singleton<FXManager>.Instance.fxWave.Phase = value;
+        FXManager.Instance.fxWave.Phase = value;
     }
 
     void DisableFx()
     {
-        dalreno.Singleton<FXManager>.Instance.fxWave.enabled = false;
+        FXManager.Instance.fxWave.enabled = false;
     }
 }

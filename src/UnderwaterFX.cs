@@ -14,11 +14,11 @@ public class UnderwaterFX : MonoBehaviour
 		// Strictly below; exactly at the water height counts as above.
 		if (transform.position.y < waterLevel.position.y)
 		{
-			Singleton<FXManager>.Instance.Underwater(true);
+			FXManager.Instance.Underwater(true);
 		}
 		else
 		{
-			Singleton<FXManager>.Instance.Underwater(false);
+			FXManager.Instance.Underwater(false);
 		}
 	}
 }

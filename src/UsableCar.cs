@@ -23,9 +23,9 @@ public class UsableCar : MonoBehaviour
     {
         // Works only from third-person on-foot control, so using the car while already driving
         // does nothing.
-        if (dalreno.Singleton<Manager>.Instance.stoner.input.mode == PlayerInput.ControlMode.PlayerControlledThirdPerson)
+        if (Manager.Instance.stoner.input.mode == PlayerInput.ControlMode.PlayerControlledThirdPerson)
         {
-            dalreno.Singleton<Manager>.Instance.stoner.EnterCar(carController);
+            Manager.Instance.stoner.EnterCar(carController);
             MasterAudio.PlaySound3DAtTransformAndForget("carDoor", transform);
             carController.acp.playerControlled = true;
             // Skip Play when the engine is already sounding, so it is not restarted.

@@ -32,7 +32,7 @@ public class WeaponInventory : dalreno.Singleton<WeaponInventory> {
             weaponInventory[i].previewPrefab = weaponInventory[i].weaponPrefab;
 
             // Cache player bullets on weapon
-            int[] inventory = dalreno.Singleton<ASS>.Instance.GetArray<int>(weaponPrefab.name, new int[] { 0, 0 });
+            int[] inventory = ASS.Instance.GetArray<int>(weaponPrefab.name, new int[] { 0, 0 });
             // Slot 0 is forced owned whatever was saved.
             if (i == 0) {
                 weaponInventory[i].owned = 1;
@@ -63,7 +63,7 @@ public class WeaponInventory : dalreno.Singleton<WeaponInventory> {
                     inventory[1] = w.remainingInMagazine + w.remainingBullets;
             }
 
-            dalreno.Singleton<ASS>.Instance.SetIntArray(weapon.weapon.name, inventory);
+            ASS.Instance.SetIntArray(weapon.weapon.name, inventory);
         }
     }
 

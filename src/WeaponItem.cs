@@ -76,31 +76,31 @@ public class WeaponItem : MarketItem {
 
     public override void OnClick() {
         if(owned > 0) {
-            if(ammoPrice > dalreno.Singleton<WL>.Instance.Cash) {
+            if(ammoPrice > WL.Instance.Cash) {
                 DarkTonic.MasterAudio.MasterAudio.PlaySound("error");
-                dalreno.Singleton<UI>.Instance.popupUI.Show("NOT ENOUGH CASH!", "You don't have enough cash to make this purchase. Try selling more weed or exchanging some Ice first.", "OK");
+                UI.Instance.popupUI.Show("NOT ENOUGH CASH!", "You don't have enough cash to make this purchase. Try selling more weed or exchanging some Ice first.", "OK");
             }
             else if(weapon.remainingBullets >= ((WeaponGunBase)weapon).maxCapacity) {
                 DarkTonic.MasterAudio.MasterAudio.PlaySound("error");
-                dalreno.Singleton<UI>.Instance.popupUI.Show("AMMO FULL!", "Your ammo is at maximum carrying capacity. Come back later, after you've shot someone up!", "OK");
+                UI.Instance.popupUI.Show("AMMO FULL!", "Your ammo is at maximum carrying capacity. Come back later, after you've shot someone up!", "OK");
             }
             else {
                 DarkTonic.MasterAudio.MasterAudio.PlaySound("newTask");
-                dalreno.Singleton<WL>.Instance.Cash -= ammoPrice;
+                WL.Instance.Cash -= ammoPrice;
                 // Adds one magazine of rounds. AddWeapon caps the total at maxCapacity, so a
                 // purchase near the cap can deliver fewer rounds.
-                dalreno.Singleton<WeaponInventory>.Instance.AddWeapon(this.weaponPrefab.name, 0, ((WeaponGunBase)weapon).magazineCapacity);
+                WeaponInventory.Instance.AddWeapon(this.weaponPrefab.name, 0, ((WeaponGunBase)weapon).magazineCapacity);
             }
         }
         else {
-            if(price > dalreno.Singleton<WL>.Instance.Ice) {
-                dalreno.Singleton<UI>.Instance.popupUI.OutOfIceMessage();
+            if(price > WL.Instance.Ice) {
+                UI.Instance.popupUI.OutOfIceMessage();
             }
             else {
                 DarkTonic.MasterAudio.MasterAudio.PlaySound("newTask");
-                dalreno.Singleton<WL>.Instance.Ice -= price;
+                WL.Instance.Ice -= price;
                 // Buys the weapon with no bullets.
-                dalreno.Singleton<WeaponInventory>.Instance.AddWeapon(this.weaponPrefab.name, 1, 0);
+                WeaponInventory.Instance.AddWeapon(this.weaponPrefab.name, 1, 0);
             }
         }
 

@@ -58,7 +58,7 @@ public class WeedDialogue : dalreno.Singleton<WeedDialogue>
     /// </summary>
     public bool GotEnoughCash()
     {
-        return dalreno.Singleton<WL>.Instance.Cash >= dealer.weedPrice;
+        return WL.Instance.Cash >= dealer.weedPrice;
     }
 
     public bool GotEnoughWeed()

@@ -58,11 +58,11 @@ public class WeedPlant : MonoBehaviour
         {
             // Back-dates the start so growth resumes at the given progress: growTime 100 and
             // progress 0.4 give a start 40 time units ago.
-            weed.startTime = dalreno.Singleton<TM>.Instance.TimeWorld - weed.growTime * progress;
+            weed.startTime = TM.Instance.TimeWorld - weed.growTime * progress;
         }
         else
         {
-            weed.startTime = dalreno.Singleton<TM>.Instance.TimeWorld;
+            weed.startTime = TM.Instance.TimeWorld;
         }
         Init(weed);
     }
@@ -87,7 +87,7 @@ public class WeedPlant : MonoBehaviour
         }
         if (startTime == -1)
         {
-            weed.startTime = dalreno.Singleton<TM>.Instance.TimeWorld;
+            weed.startTime = TM.Instance.TimeWorld;
         }
         else
         {
@@ -123,7 +123,7 @@ public class WeedPlant : MonoBehaviour
             yield return new WaitForSeconds(1f);
             // Progress comes from elapsed world time rather than counted ticks, so gaps catch up.
             // With growTime 200 and 50 elapsed, progress is 0.25 and the label shows [25%].
-            progress = (dalreno.Singleton<TM>.Instance.TimeWorld - weed.startTime) / weed.growTime;
+            progress = (TM.Instance.TimeWorld - weed.startTime) / weed.growTime;
             if (progress > 1)
             {
                 progress = 1;
@@ -154,12 +154,12 @@ public class WeedPlant : MonoBehaviour
         else
         {
             // The harvest rounds up: weedHarvest 10 at scale 0.85 gives 8.5, which becomes 9.
-            dalreno.Singleton<WL>.Instance.Weed += Mathf.CeilToInt(weed.weedHarvest * weed.scale);
+            WL.Instance.Weed += Mathf.CeilToInt(weed.weedHarvest * weed.scale);
             if (weed != null)
             {
                 // Removal matches by reference, so this must be the same object the spawner
                 // stored.
-                dalreno.Singleton<WeedSpawner>.Instance.RemovePlant(weed);
+                WeedSpawner.Instance.RemovePlant(weed);
             }
             Destroy(gameObject);
         }

@@ -15,7 +15,7 @@ public class WeedSpawner : dalreno.Singleton<WeedSpawner>
     void Start()
     {
         // Recreates the plants saved under "MJ_". Each keeps its saved startTime and scale.
-        List<WeedInfo> savedWeed = dalreno.Singleton<ASS>.Instance.GetList<WeedInfo>("MJ_", new List<WeedInfo>());
+        List<WeedInfo> savedWeed = ASS.Instance.GetList<WeedInfo>("MJ_", new List<WeedInfo>());
         foreach (WeedInfo weed in savedWeed)
         {
             WeedPlant plant = Instantiate(weedPrefab, weed.position, Quaternion.identity) as WeedPlant;
@@ -37,7 +37,7 @@ public class WeedSpawner : dalreno.Singleton<WeedSpawner>
         {
             // Adds at most one plant per minute, only from level 2 on, while the count is below
             // half the level. At level 5 this allows up to 3 plants.
-            if(dalreno.Singleton<WL>.Instance.Level > 1 && growingWeed.Count < dalreno.Singleton<WL>.Instance.Level / 2f)
+            if(WL.Instance.Level > 1 && growingWeed.Count < WL.Instance.Level / 2f)
             {
                 var weed = GetWeedInfo();
                 WeedPlant plant = Instantiate(weedPrefab, weed.position, Quaternion.identity) as WeedPlant;
@@ -64,7 +64,7 @@ public class WeedSpawner : dalreno.Singleton<WeedSpawner>
 
     public void OnSave()
     {
-        dalreno.Singleton<ASS>.Instance.SetList<WeedInfo>("MJ_", growingWeed);
+        ASS.Instance.SetList<WeedInfo>("MJ_", growingWeed);
     }
 
     WeedInfo GetWeedInfo()

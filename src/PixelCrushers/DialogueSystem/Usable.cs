@@ -80,9 +80,9 @@ namespace PixelCrushers.DialogueSystem
             switch (type)
             {
                 case Type.Car:
-                    return enabled && dalreno.Singleton<CarManager>.Instance.drivable;
+                    return enabled && CarManager.Instance.drivable;
                 case Type.Customer:
-                    return enabled && (dalreno.Singleton<CustomerManager>.Instance.IsAreaActive || (customer != null && customer.info.npcTrust > 0));
+                    return enabled && (CustomerManager.Instance.IsAreaActive || (customer != null && customer.info.npcTrust > 0));
                 case Type.Other:
                     return true;
                 default:

@@ -45,7 +45,7 @@ namespace PixelCrushers.DialogueSystem
             
             // The action button is shared from the HUD, and this prompt takes it over while shown.
             if(actionButton == null)
-                actionButton = dalreno.Singleton<UI>.Instance.hudUI.actionButton;
+                actionButton = UI.Instance.hudUI.actionButton;
 		}
 		/// <summary>
 		/// Follows the usable every frame and keeps the name shown up to date through GetName.
@@ -133,7 +133,7 @@ namespace PixelCrushers.DialogueSystem
 				}
 			}
             // The button is hidden at once, not after the fade; DisableElements hides it again.
-            dalreno.Singleton<UI>.Instance.hudUI.actionButton.gameObject.SetActive(false);
+            UI.Instance.hudUI.actionButton.gameObject.SetActive(false);
         }
 
 		public void OnBarkStart(Transform actor)
