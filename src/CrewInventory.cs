@@ -31,7 +31,7 @@ public class CrewInventory : dalreno.Singleton<CrewInventory>
 
     IEnumerator SetBoss(CrewItem crewItem)
     {
-        GameObject crewObj = GameObject.Instantiate(crewItem.crewPrefab) as GameObject;
+        GameObject crewObj = GameObject.Instantiate(crewItem.crewPrefab);
         // Copying the prefab name drops the "(Clone)" suffix, so names stay comparable with
         // crewPrefab.name.
         crewObj.name = crewItem.crewPrefab.name;

@@ -183,10 +183,9 @@ public class Gang : MonoBehaviour {
         }
         else
         {
-            GangRelations newRelations = new GangRelations();
-            newRelations.gangName = GanglandManager.GangName.PLAYER;
-            newRelations.Hatred = 0.2f;
-            gangRelations = newRelations;
+            gangRelations = new GangRelations();
+            gangRelations.gangName = GanglandManager.GangName.PLAYER;
+            gangRelations.Hatred = 0.2f;
             rivalDic.Add(gangRelations.gangName, gangRelations);
         }
     }

@@ -33,7 +33,7 @@ public class GuideUI : MonoBehaviour
     {
         foreach (var p in pages)
         {
-            var obj = Instantiate(buttonPrefab) as GameObject;
+            var obj = Instantiate(buttonPrefab);
             obj.transform.SetParent(menuPanel.transform, false);
             var button = obj.GetComponent<GuideButton>();
             button.Setup(this, p);

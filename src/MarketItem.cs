@@ -63,7 +63,7 @@ public class MarketItem : MonoBehaviour
     {
         if (previewPrefab != null && market.anchor.FindChild(previewPrefab.name) == null)
         {
-            GameObject mini = GameObject.Instantiate(previewPrefab) as GameObject;
+            GameObject mini = GameObject.Instantiate(previewPrefab);
             // Named after the prefab so FindChild can detect it later.
             mini.transform.name = previewPrefab.name;
 

@@ -40,13 +40,13 @@ public class MarketUI : MonoBehaviour
     void Awake()
     {
         // in here are stored the various lists of items by reference (all from the MarketItem class)
-        inventory.Add(0, (MarketItem[])Skillz.Instance.skillInventory);
+        inventory.Add(0, Skillz.Instance.skillInventory);
         // Keys 0 to 4 are the market indexes that MenuButton.pageNo and MarketButtonClicked use.
         // The arrays are stored by reference, so changes to them show up here.
-        inventory.Add(1, (MarketItem[])WeaponInventory.Instance.weaponInventory);
-        inventory.Add(2, (MarketItem[])OutfitInventory.Instance.outfits);
-        inventory.Add(3, (MarketItem[])CarInventory.Instance.carInventory);
-        inventory.Add(4, (MarketItem[])CrewInventory.Instance.crewInventory);     
+        inventory.Add(1, WeaponInventory.Instance.weaponInventory);
+        inventory.Add(2, OutfitInventory.Instance.outfits);
+        inventory.Add(3, CarInventory.Instance.carInventory);
+        inventory.Add(4, CrewInventory.Instance.crewInventory);     
         marketButtons = marketButtonRow.GetComponentsInChildren<MenuButton>();
     }
 

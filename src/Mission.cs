@@ -97,8 +97,7 @@ public class Mission : MonoBehaviour
             // Emphasis markup is stripped from the title so it does not appear as raw text in the
             // failure message.
             var strippedTitle = FormattedText.Parse(title, DialogueManager.MasterDatabase.emphasisSettings).text;
-            string msg = "\"" + strippedTitle + "\" Mission Failed! " + DialogueLua.GetQuestField(MissionName, "Failure_Description").AsString;
-            return msg;
+            return "\"" + strippedTitle + "\" Mission Failed! " + DialogueLua.GetQuestField(MissionName, "Failure_Description").AsString;
         }
     }
     public int FailCount { get { return DialogueLua.GetQuestField(MissionName, "Fails").AsInt; } }

@@ -60,7 +60,7 @@ public class MissionManager : Singleton<MissionManager> {
 		foreach (var item in levelList) {
 			if(item.level == no)
 				if(!activeLevels.ContainsKey(no)){
-					GameObject go = (GameObject) GameObject.Instantiate(item.gameObject);
+					GameObject go = GameObject.Instantiate(item.gameObject);
 					go.name = item.name;
 					go.transform.SetParent(transform);
 					go.SetActive(true);
@@ -131,7 +131,7 @@ public class MissionManager : Singleton<MissionManager> {
 			foreach (var item in li.missions) {
 				if(item.MissionName == missionName){
 					currentMissionLevel = li;
-					GameObject go = (GameObject) GameObject.Instantiate(item.gameObject);
+					GameObject go = GameObject.Instantiate(item.gameObject);
 					go.name = item.name;
 					go.transform.SetAsFirstSibling();
 					go.SetActive(true);

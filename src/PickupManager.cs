@@ -33,7 +33,7 @@ public class PickupManager : dalreno.Singleton<PickupManager>
 		// Types with no case here, or an unassigned prefab field, spawn nothing.
 		if(po == null) return;
 
-		GameObject go = Instantiate(po.gameObject, position, Quaternion.identity) as GameObject;
+		GameObject go = Instantiate(po.gameObject, position, Quaternion.identity);
 		PickupObject pickupGo = go.GetComponent<PickupObject>();
 		// The amount goes on the spawned copy, leaving the prefab unchanged.
 		pickupGo.amount = amount;
@@ -59,7 +59,7 @@ public class PickupManager : dalreno.Singleton<PickupManager>
 		// Only Weapon and Ammo spawn here; other types or unassigned prefabs return early.
 		if(po == null) return;
 		
-		GameObject go = Instantiate(po.gameObject, position, Quaternion.identity) as GameObject;
+		GameObject go = Instantiate(po.gameObject, position, Quaternion.identity);
 		PickupObject pickupGo = go.GetComponent<PickupObject>();
 		pickupGo.Init(wp, amount);
 	}

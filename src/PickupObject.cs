@@ -32,7 +32,7 @@ public class PickupObject : MonoBehaviour {
 
             // The weapon model is spawned 0.2 above the pickup and tilted -90 on X. It spins one
             // full turn every 5 seconds, forever.
-            GameObject g = Instantiate(weapon.gameObject, transform.position + Vector3.up * 0.2f, Quaternion.Euler(new Vector3(-90f, 0f, 0f))) as GameObject;
+            GameObject g = Instantiate(weapon.gameObject, transform.position + Vector3.up * 0.2f, Quaternion.Euler(new Vector3(-90f, 0f, 0f)));
             g.transform.SetParent(transform);
 
             LeanTween.rotateAround(g, Vector3.up, 360, 5f).setRepeat(-1);
@@ -56,7 +56,7 @@ public class PickupObject : MonoBehaviour {
 
         if (type == Type.Weapon && weapon != null) {					
 
-            GameObject g = Instantiate(weapon.gameObject, transform.position + Vector3.up * 0.2f, Quaternion.Euler(new Vector3(-90f, 0f, 0f))) as GameObject;
+            GameObject g = Instantiate(weapon.gameObject, transform.position + Vector3.up * 0.2f, Quaternion.Euler(new Vector3(-90f, 0f, 0f)));
             g.transform.SetParent(transform);
 
             LeanTween.rotateAround(g, Vector3.up, 360, 5f).setRepeat(-1);

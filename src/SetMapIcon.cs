@@ -73,8 +73,7 @@ public class SetMapIcon : MonoBehaviour
             // The swap writes to the targetMapIcon field itself, not only to a local. The original
             // target is kept in sourceIcon and put back after the copy.
             DMMapIcon previousTarget = targetMapIcon;
-            DMMapIcon previousSource = sourceIcon;
-            targetMapIcon = previousSource;
+            targetMapIcon = sourceIcon;
             sourceIcon = previousTarget;
         }
         // Nothing is copied when either icon is missing. The enabled state is copied too, so a

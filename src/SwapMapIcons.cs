@@ -74,15 +74,14 @@ public class SwapMapIcons : MonoBehaviour
         if (flip)
         {
             DMMapIcon firstIcon = icon1;
-            DMMapIcon secondIcon = icon2;
-            icon1 = secondIcon;
+            icon1 = icon2;
             icon2 = firstIcon;
         }
         if (icon1 != null && icon2 != null)
         {
             // Object.Destroy removes only the DMMapIcon component and takes effect at the end of
             // the frame. Its GameObject stays.
-            Object.Destroy(icon1);
+            Destroy(icon1);
             icon2.gameObject.SetActive(true);
         }
     }

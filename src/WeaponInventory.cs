@@ -27,7 +27,7 @@ public class WeaponInventory : dalreno.Singleton<WeaponInventory> {
         for (int i = 0; i < weaponInventory.Length; i++) {            
             // Each prefab is instantiated once and kept inactive. The instance's name is the save
             // key in both load and OnSave.
-            Weapon weaponPrefab = (GameObject.Instantiate(weaponInventory[i].weaponPrefab) as GameObject).GetComponent<Weapon>();
+            Weapon weaponPrefab = GameObject.Instantiate(weaponInventory[i].weaponPrefab).GetComponent<Weapon>();
             weaponInventory[i].weapon = weaponPrefab;
             weaponInventory[i].previewPrefab = weaponInventory[i].weaponPrefab;
 

@@ -18,7 +18,7 @@ public class WeedSpawner : dalreno.Singleton<WeedSpawner>
         List<WeedInfo> savedWeed = ASS.Instance.GetList<WeedInfo>("MJ_", new List<WeedInfo>());
         foreach (WeedInfo weed in savedWeed)
         {
-            WeedPlant plant = Instantiate(weedPrefab, weed.position, Quaternion.identity) as WeedPlant;
+            WeedPlant plant = Instantiate(weedPrefab, weed.position, Quaternion.identity);
             plant.transform.SetParent(transform);
             plant.growOnInit = true;
             plant.Init(weed);
@@ -40,7 +40,7 @@ public class WeedSpawner : dalreno.Singleton<WeedSpawner>
             if(WL.Instance.Level > 1 && growingWeed.Count < WL.Instance.Level / 2f)
             {
                 var weed = GetWeedInfo();
-                WeedPlant plant = Instantiate(weedPrefab, weed.position, Quaternion.identity) as WeedPlant;
+                WeedPlant plant = Instantiate(weedPrefab, weed.position, Quaternion.identity);
                 plant.transform.SetParent(transform);
                 plant.growOnInit = true;
                 plant.Init(weed);

@@ -23,7 +23,7 @@ namespace PixelCrushers.DialogueSystem
 			cam = Camera.main;
             // The prefab reference is replaced by a spawned copy at (0, -100, 0), and all later
             // calls go to that copy.
-            GameObject usableGO = Instantiate(usableUI.gameObject, Vector3.up * -100, Quaternion.identity) as GameObject;
+            GameObject usableGO = Instantiate(usableUI.gameObject, Vector3.up * -100, Quaternion.identity);
 			usableUI = usableGO.GetComponent<UsableUI>(); 
 				
         }
