@@ -8,7 +8,7 @@ public class MarketButton : MonoBehaviour
     public Image icon;              // the icon of the item (display only)
     public Button button;           // the overall button for the item inventory
 
-    private MarketUI marketUI;      // this is the market overall referece (when clicked show in MarketUI.cs)
+    private MarketUI marketUI;      // this is the market overall reference (when clicked show in MarketUI.cs)
     /// <summary>
     /// This is the index into the full inventory array, hidden items included, so the button still
     /// points at the right item when hidden ones are left out of the list.

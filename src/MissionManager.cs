@@ -125,12 +125,12 @@ public class MissionManager : Singleton<MissionManager> {
 		// Only one mission runs at a time, and succeeded missions cannot start again.
 		if(QuestLog.GetAllQuests(QuestState.Active).Length > 0 || QuestLog.GetQuestState(missionName) == QuestState.Success)
 			return;
-		foreach (var item2 in activeLevels) {
-			print ("item "+item2.Key+" "+item2.Value);
-			LevelInfo li = item2.Value;
-			foreach (var item in li.missions) {
+		foreach (var entry in activeLevels) {
+			print ("item "+entry.Key+" "+entry.Value);
+			LevelInfo levelInfo = entry.Value;
+			foreach (var item in levelInfo.missions) {
 				if(item.MissionName == missionName){
-					currentMissionLevel = li;
+					currentMissionLevel = levelInfo;
 					GameObject go = GameObject.Instantiate(item.gameObject);
 					go.name = item.name;
 					go.transform.SetAsFirstSibling();

@@ -38,13 +38,13 @@ public class Skillz : dalreno.Singleton<Skillz> {
 	}
 
 	public int GetSkillLevel(SkillType skill) {
-		int temp = 0;
+		int level = 0;
 		// A missing skill is added at level 0, so the first read creates its entry.
-		if(!skillzDic.TryGetValue(skill, out temp)) {
+		if(!skillzDic.TryGetValue(skill, out level)) {
 			skillzDic.Add(skill, 0);
 		}
 
-		return temp;
+		return level;
 	}
 
 
@@ -66,12 +66,12 @@ public class Skillz : dalreno.Singleton<Skillz> {
 
         // At player 5 and item 3 the result is 3, and at equal levels it is 1. A negative result,
         // such as player 1 against item 3, is raised to 0.
-        int le = playerLevel - skillLevel + 1;
+        int unlockedLevel = playerLevel - skillLevel + 1;
 
-        if (le < 0)
-            le = 0;
+        if (unlockedLevel < 0)
+            unlockedLevel = 0;
 
-		return le;
+		return unlockedLevel;
 	}
 
 	public void UpgradeSkillLevel(SkillType skill) {

@@ -18,11 +18,11 @@ public class WL : Singleton<WL>
 	void Awake()
 	{
 		// Layout is level, cash, weed, ice, matching OnSave; shorter arrays keep defaults.
-		int[] wL = ASS.Instance.GetArray<int>("wl", null);
-		if(wL != null && wL.Length > 3)
+		int[] saved = ASS.Instance.GetArray<int>("wl", null);
+		if(saved != null && saved.Length > 3)
 		{
 			// Fields are set directly, so loading skips sounds, UI deltas and the capacity clamp.
-			level = wL[0]; cash = wL[1]; weed = wL[2]; ice = wL[3];
+			level = saved[0]; cash = saved[1]; weed = saved[2]; ice = saved[3];
 		}
 	}
 

@@ -27,12 +27,12 @@ public class WeaponInventory : dalreno.Singleton<WeaponInventory> {
         for (int i = 0; i < weaponInventory.Length; i++) {            
             // Each prefab is instantiated once and kept inactive. The instance's name is the save
             // key in both load and OnSave.
-            Weapon weaponPrefab = GameObject.Instantiate(weaponInventory[i].weaponPrefab).GetComponent<Weapon>();
-            weaponInventory[i].weapon = weaponPrefab;
+            Weapon weapon = GameObject.Instantiate(weaponInventory[i].weaponPrefab).GetComponent<Weapon>();
+            weaponInventory[i].weapon = weapon;
             weaponInventory[i].previewPrefab = weaponInventory[i].weaponPrefab;
 
             // Cache player bullets on weapon
-            int[] inventory = ASS.Instance.GetArray<int>(weaponPrefab.name, new int[] { 0, 0 });
+            int[] inventory = ASS.Instance.GetArray<int>(weapon.name, new int[] { 0, 0 });
             // Slot 0 is forced owned whatever was saved.
             if (i == 0) {
                 weaponInventory[i].owned = 1;
@@ -45,7 +45,7 @@ public class WeaponInventory : dalreno.Singleton<WeaponInventory> {
             // as reserve.
             weaponInventory[i].weapon.remainingBullets = inventory[1];
 
-            weaponPrefab.gameObject.SetActive(false);
+            weapon.gameObject.SetActive(false);
         }
     }
 

@@ -127,7 +127,7 @@ public class WeaponUnarmed : Weapon
             }
         }
 
-        //Disbale RD colliders
+        //Disable RD colliders
         npc.EnableMelee(true);
 
        // Moving faster than 0.7 when the attack starts queues a Hook as the first move, used only

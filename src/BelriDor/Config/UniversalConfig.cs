@@ -38,7 +38,7 @@ namespace BelriDor.Config
             
             // Stored under the "Distant" key below: FOV 60, FollowCoef 1, and the same pitch
             // bounds as the default set.
-            Dictionary<string, Param> TopParams = new Dictionary<string, Param>() {
+            Dictionary<string, Param> DistantParams = new Dictionary<string, Param>() {
             { "FOV", new RangeParam{ value = 60, min = BelnoVo_Base.MinFov, max = BelnoVo_Base.MaxFov } },
             { "Distance", new RangeParam{ value = 2, min = BelnoVo_Base.MinDistance, max = 100 } },
             { "RotationSpeedX", new RangeParam{ value = 8, min = BelnoVo_Base.MinRotationSpeed, max = BelnoVo_Base.MaxRotationSpeed } },
@@ -56,7 +56,7 @@ namespace BelriDor.Config
 
             // Stored under the "Top" key below. FOV 40 and FollowCoef 0. Both pitch limits are
             // bounded by the Auto range instead of the separate Max and Min ranges.
-            Dictionary<string, Param> DistantParams = new Dictionary<string, Param>() {
+            Dictionary<string, Param> TopParams = new Dictionary<string, Param>() {
             { "FOV", new RangeParam{ value = 40, min = BelnoVo_Base.MinFov, max = BelnoVo_Base.MaxFov } },
             { "Distance", new RangeParam{ value = 2, min = BelnoVo_Base.MinDistance, max = 100 } },
             { "RotationSpeedX", new RangeParam{ value = 8, min = BelnoVo_Base.MinRotationSpeed, max = BelnoVo_Base.MaxRotationSpeed } },
@@ -124,14 +124,12 @@ namespace BelriDor.Config
         };
 
 
-            // Lookups go by these keys, not by the local variable names. "Distant" holds TopParams
-            // and "Top" holds DistantParams.
             Params = new Dictionary<string, Dictionary<string, Param>>() {
             { "Default", DefaultParams },
             { "DefaultCar", DefaultCarParams },
-            { "Distant", TopParams },
+            { "Distant", DistantParams },
             { "DistantCar", DistantCarParams },
-            { "Top", DistantParams },
+            { "Top", TopParams },
             { "TopCar", TopCarParams }
         };
 
