@@ -5,10 +5,6 @@ using UnityEngine;
 /// </summary>
 public class Dealer : MonoBehaviour
 {
-	public Dealer()
-	{
-	}
-
 	private void Start()
 	{
 	}

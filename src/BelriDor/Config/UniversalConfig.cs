@@ -10,8 +10,6 @@ namespace BelriDor.Config
     /// </summary>
     public class UniversalConfig : Config
     {
-        public UniversalConfig() { }
-
         /// <summary>
         /// Replaces Params and Transitions with new dictionaries, so anything they held before is
         /// dropped.
